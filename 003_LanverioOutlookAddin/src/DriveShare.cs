@@ -50,31 +50,12 @@ namespace Lanverio.OutlookAddin
 
             User = s.Username;
             Pass = s.Password;
-            String[] ServerArray = s.ServerAddress.Split(':');
-            UriBuilder ub = new UriBuilder(Settings.Default.Protocol, ServerArray[0]);
-
-            if (s.ServerAddress.StartsWith("$http://")) // 支持3.1以前版本內的http設定
-            {
-                ServerArray = s.ServerAddress.Replace("$http://", "").Split(':');
-                ub = new UriBuilder(Uri.UriSchemeHttp, ServerArray[0]);
-            }
-            if (ServerArray.Length > 1)
-            {
-                int port;
-                // A non-numeric port parses to 0; out-of-range values become -1, which makes
-                // UriBuilder use the scheme's default port.
-                int.TryParse(ServerArray[1], out port);
-                if (port < 0 || port > 65535)
-                    port = -1;
-                ub.Port = port;
-            }
-            // Trailing slash is removed so BasePath can be appended with its own separator.
-            Server = ub.ToString().TrimEnd('/');
+            Server = Lanverio.LibCommon.Drive.GetServerUrl(s.ServerAddress, Settings.Default.Protocol);
 
             IWebProxy proxy = WebRequest.DefaultWebProxy;
             if (s.IsUseProxy)
             {
-                ub = new UriBuilder("http", s.ProxyAddress, s.ProxyPort);
+                UriBuilder ub = new UriBuilder("http", s.ProxyAddress, s.ProxyPort);
 
                 WebProxy webProxy = new WebProxy(ub.Uri);
                 if (s.IsAuthProxy)

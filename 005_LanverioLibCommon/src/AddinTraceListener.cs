@@ -7,13 +7,13 @@ using log4net;
 using log4net.Appender;
 using log4net.Layout;
 
-namespace DriveApp
+namespace Lanverio.LibCommon
 {
-    class AppTraceListener : TextWriterTraceListener
+    public class AddinTraceListener : TextWriterTraceListener
     {
-        private static ILog log = LogManager.GetLogger(typeof(App));
+        private static ILog log = LogManager.GetLogger(typeof(AddinTraceListener));
 
-        public AppTraceListener(String fileName)
+        public AddinTraceListener(String fileName)
             : base()
         {
             var layout = new PatternLayout();
