@@ -64,7 +64,7 @@ namespace Lanverio.NetworkDrive {
                 // point.
                 mountPoint = char.IsLetter(c) ? c + ":\\" : mountPoint;
                 Console.WriteLine($"mountPoint = {mountPoint}, threadCount = {threadCount}");
-                Dokan.Mount(new ArkEaseFileSystem(username, password, host, (IWebProxy)null, false), mountPoint, DokanOptions.DebugMode, threadCount, null);
+                Dokan.Mount(new ArkEaseFileSystem.ArkEaseFileSystem(username, password, host, (IWebProxy)null, false), mountPoint, DokanOptions.DebugMode, threadCount, null);
 
                 Console.WriteLine("Success");
             }
