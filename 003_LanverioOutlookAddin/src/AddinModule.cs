@@ -25,7 +25,7 @@ namespace Lanverio.OutlookAddin
     Guid("0D0EECC0-DAB3-4952-89E9-ECE5086BA228"),
     ProgId("Lanverio.OutlookAddin.AddinModule")
     ]
-    public class AddinModule : ADXAddinModule
+    public partial class AddinModule : ADXAddinModule
     {
         public static string BEFORE_SIGNATURE_MARK = "<div id=\"#OUTLOOK-ADDIN-ATTACHMENTS\">";
         public static int WELCOME_MESSGAE = 1025;

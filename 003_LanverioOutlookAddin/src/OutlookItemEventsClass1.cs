@@ -67,7 +67,7 @@ namespace Lanverio.OutlookAddin
         if (inspector != null) {
             // Releases the inspector obtained from GetInspector so Outlook does not keep the item
             // alive.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(inspector);
+            Marshal.ReleaseComObject(inspector);
         }
 
        }
@@ -235,7 +235,7 @@ namespace Lanverio.OutlookAddin
                     {
                         // Each attachment is released even when parsing throws; the exception
                         // still leaves the loop.
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(attachment);
+                        Marshal.ReleaseComObject(attachment);
                     }
                 }
             }
@@ -356,11 +356,11 @@ namespace Lanverio.OutlookAddin
         {
             if (inspector != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(inspector);
+                Marshal.ReleaseComObject(inspector);
             }
             if (attachments != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(attachments);
+                Marshal.ReleaseComObject(attachments);
             }
         }
         

@@ -22,7 +22,6 @@ using Word = Microsoft.Office.Interop.Word;
 
 using Lanverio.LibCloud;
 using Lanverio.LibCommon;
-using Lanverio.OfficeAddin.Dialogs;
 using Lanverio.OfficeAddin.Forms;
 using Ofc = Microsoft.Office.Core;
 

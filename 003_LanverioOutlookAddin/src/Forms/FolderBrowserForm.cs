@@ -29,8 +29,11 @@ namespace Lanverio.OutlookAddin.Forms
 		/// </summary>
 		public string FolderName
 		{
-			get { return treeView1.SelectedNode.Name; }
+			get { return folderName; }
 		}
+
+		// Kept when OK is pressed: under Mono the tree forgets its selection once the dialog has closed.
+		private string folderName;
 
 		// Set of characters that are invalid in a RemoteFileName
 		private char[] invalidCharacters = new char[] { '\\', '/', '<', '>', ':', '"', '|', '?', '*', '\n' };
@@ -293,6 +296,7 @@ namespace Lanverio.OutlookAddin.Forms
 			}
 			else
 			{
+				folderName = treeView1.SelectedNode.Name;
 				this.DialogResult = DialogResult.OK;
 			}
 		}

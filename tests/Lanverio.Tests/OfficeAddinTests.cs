@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Lanverio.LibCloud;
+using Lanverio.OfficeAddin;
+using Lanverio.OfficeAddin.Forms;
+using Lanverio.Stubs.CloudServer;
+using Lanverio.Stubs.OfficeHost;
+using Microsoft.Win32;
+using Xunit;
+using Word = Microsoft.Office.Interop.Word;
+
+namespace Lanverio.Tests
+{
+    [CollectionDefinition(nameof(OfficeAddinTests), DisableParallelization = true)]
+    [Collection(nameof(OfficeAddinTests))]
+    public class OfficeAddinTests
+    {
+        static readonly string AddinPath = typeof(AddinModule).Assembly.Location;
+
+        static CloudServer Server(params string[] options)
+        {
+            var server = LibCloudTests.StartServer(options);
+            Directory.CreateDirectory(Path.Combine(server.Root, "Docs"));
+            return server;
+        }
+
+        /// <summary>
+        /// Runs the add-in in the stand-in host with typed lines, as a person would; the welcome
+        /// window comes first, then (when configure) the settings. Returns what the host printed.
+        /// </summary>
+        static string Host(string mode, CloudServer server, bool configure, string script)
+        {
+            string shared = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ArkEase Pro for Office", "user.config");
+            if (configure && File.Exists(shared))
+                File.Delete(shared);
+            string settings = configure ? "click 設定\nset serverTextBox 127.0.0.1:" + server.Port
+                + "\nset protocolComboBox http\nset userTextBox alice\nset passwordTextBox secret\nclick 確定\n" : "";
+            var output = new StringWriter();
+            var input = new Lines("click 關閉\n" + settings + script + "\nwait 300\nquit\n");
+            TextReader stdin = Console.In;
+            TextWriter stdout = Console.Out;
+            Console.SetIn(input);
+            Console.SetOut(output);
+            var thread = new Thread(() => DocumentHost.Run(mode, AddinPath, new string[0]));
+            thread.Start();
+            bool ended = thread.Join(TimeSpan.FromSeconds(60));
+            if (!ended) { System.Diagnostics.Process.Start("sh", "-c \"kill -QUIT " + System.Diagnostics.Process.GetCurrentProcess().Id + "\"").WaitForExit(); Thread.Sleep(3000); File.WriteAllText("/tmp/hung.txt", output.ToString()); }
+            // The host's reader reads the end of these lines before the next run's lines come in.
+            for (int i = 0; i < 60 && !input.Ended; i++)
+                Thread.Sleep(50);
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+            Assert.True(ended, output.ToString());
+            Assert.Contains("== ArkEase Pro for Office" + Environment.NewLine, output.ToString());
+            return output.ToString();
+        }
+
+        class Lines : StringReader
+        {
+            public volatile bool Ended;
+            public Lines(string text) : base(text) { }
+            public override string ReadLine()
+            {
+                string line = base.ReadLine();
+                Ended |= line == null;
+                return line;
+            }
+        }
+
+        static string Remote(CloudServer server, string name) => File.ReadAllText(Path.Combine(server.Root, "Docs", name));
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(o);
+
+        /// <summary>
+        /// An add-in module joined to a host application, its settings saved for all hosts.
+        /// </summary>
+        static AddinModule Module(CloudServer server, object app)
+        {
+            var module = new AddinModule { HostApplication = app };
+            var settings = Lanverio.OfficeAddin.Properties.Settings.Default;
+            settings.ServerAddress = "127.0.0.1:" + server.Port;
+            settings.Protocol = "http";
+            settings.Username = "alice";
+            settings.Password = "secret";
+            module.SaveToSharedConfig();
+            return module;
+        }
+
+        /// <summary>
+        /// Answers each message box with its first button while the tests wait in a dialog.
+        /// </summary>
+        static System.Windows.Forms.Timer AnswerMessageBoxes()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    f.Controls.OfType<Button>().First().PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static void Until(Func<bool> done, string what)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            Assert.True(done(), what);
+        }
+
+        [Fact]
+        public void WordSavesToTheCloudAndExcelOpensItWithTheSharedSettings()
+        {
+            var server = Server("--version", "2.5.0", "--filter", "*.tmp");
+            try
+            {
+                string output = Host("word", server, true, "set text first\nclick 儲存至雲端\npick /Docs/\nset textBox1 draft.tmp\nclick 確定\nclick OK\n"
+                    + "click 儲存至雲端\npick /Docs/\nset textBox1 report\nclick 確定\nwait 300\nset text second\nsave");
+                Assert.Contains("伺服器不允許上傳「draft.tmp.docx」", output);
+                Assert.False(File.Exists(Path.Combine(server.Root, "Docs", "draft.tmp.docx")));
+                Assert.Equal("second", Remote(server, "report.docx"));
+                // Finalize removes the mapped copy's folder.
+                string saved = Regex.Match(output, @"\[saved\] (.*)").Groups[1].Value.Trim();
+                Assert.EndsWith("report.docx", saved);
+                Assert.False(Directory.Exists(Path.GetDirectoryName(saved)));
+
+                // Excel reads the settings Word saved. Each host save uploads once, and so does the add-in's save.
+                output = Host("excel", server, false, "click 從雲端開啟\nexpand /Docs/\npick /Docs/report.docx\nclick 確定\nwait 300\n"
+                    + "set text one\nsave\nset text two\nsave\nset text three\nclick 儲存至雲端");
+                Assert.Equal(2, Regex.Matches(output, @"\[saved\] .*report\.docx").Count);
+                Assert.Equal("three", Remote(server, "report.docx"));
+                Assert.False(Field<bool>(AddinModule.CurrentInstance, "IsWorkbookSaved"));
+            }
+            finally { server.Stop(); }
+        }
+
+        [Fact]
+        public void PowerPointUploadsWhatItsOwnSaveWrote()
+        {
+            var server = Server("--version", "2.5.0", "--filter", "*.tmp");
+            File.WriteAllText(Path.Combine(server.Root, "Docs", "old.tmp"), "kept");
+            try
+            {
+                // A file that the filter refuses is opened, but its save is cancelled before it is written.
+                string output = Host("powerpoint", server, true, "set text slide 1\nclick 儲存至雲端\npick /Docs/\nset textBox1 deck\nclick 確定\nwait 300\nset text slide 2\nsave\n"
+                    + "click 從雲端開啟\nexpand /Docs/\npick /Docs/old.tmp\nclick 確定\nwait 300\nset text changed\nsave\nclick OK");
+                Assert.Equal("slide 2", Remote(server, "deck.pptx"));
+                Assert.Contains("伺服器不允許上傳「old.tmp」", output);
+                string cancelled = Regex.Match(output, @"\[cancelled\] (.*)").Groups[1].Value.Trim();
+                Assert.EndsWith("old.tmp", cancelled);
+                Assert.Equal("kept", Remote(server, "old.tmp"));
+            }
+            finally { server.Stop(); }
+        }
+
+        [Fact]
+        public void ShareLinkIsCreatedAndDeletedForASavedDocument()
+        {
+            var server = Server("--version", "2.5.0");
+            try
+            {
+                string output = Host("word", server, true, "click 共享連結\nclick OK\nclick 儲存至雲端\npick /Docs/\nset textBox1 shared\nclick 確定\nwait 300\n"
+                    // Setting a box again waits until the dialog has finished the change and enabled it again.
+                    + "click 共享連結\nset checkBox1 true\nset checkBox1 true\nshow\nset checkBox1 false\nset checkBox1 false\nclick 關閉");
+                Assert.Contains("請先將文件儲存至雲端", output);
+                Assert.Contains("textBox1: " + server.Url + "/index.php/apps/hb_api/s?t=", output);
+                var link = (HBShareDetail)new HBShareAPI("alice", "secret", server.Url, null).GetShares("/Docs/shared.docx", 3).Data;
+                Assert.Null(link.Id);
+            }
+            finally { server.Stop(); }
+        }
+
+        [Fact]
+        public void FileNameFilterVersionFolderLanguageAndMappingRules()
+        {
+            var server = Server("--version", "2.1", "--filter", "*.tmp");
+            try
+            {
+                var module = Module(server, new Word.Application());
+                string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dir);
+                string local = Path.Combine(dir, "a.docx");
+                File.WriteAllText(local, "text");
+
+                // A name matching a filter anywhere, in any case, is refused and its mapping dropped.
+                foreach (string name in new[] { "a.TMP", "a.tmp.docx" })
+                {
+                    module.FileMapping[Path.Combine(dir, name)] = "/" + name;
+                    Assert.Throws<NotSupportedException>(() => module.CheckFileName(Path.Combine(dir, name)));
+                    Assert.Empty(module.FileMapping);
+                }
+                module.CheckFileName(local);
+
+                Assert.Throws<NotSupportedException>(() => module.CheckServerVersion(new HBSystemInfo()));
+                Assert.Contains("2.1", Assert.Throws<NotSupportedException>(() => module.CheckServerVersion(new HBSystemInfo { Version = "2.0.9" })).Message);
+                module.CheckServerVersion(new HBSystemInfo { Version = "2.10" });
+
+                MethodInfo combine = typeof(AddinModule).GetMethod("CombineInFolder", BindingFlags.NonPublic | BindingFlags.Static);
+                Assert.Equal(Path.Combine(dir, "b.docx"), combine.Invoke(null, new object[] { dir, "x/../b.docx" }));
+                foreach (string name in new[] { "../b.docx", "", dir + "x/b.docx" })
+                    Assert.IsType<ArgumentException>(Assert.Throws<TargetInvocationException>(() => combine.Invoke(null, new object[] { dir, name })).InnerException);
+
+                using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Lanverio\ArkEase Pro for Office"))
+                {
+                    key.SetValue("zh-CN", 1);
+                    Assert.Equal("zh-CN", module.GetUICulture().Name);
+                    key.SetValue("zh-TW", 1);
+                    Assert.Equal("zh-TW", module.GetUICulture().Name);
+                }
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Lanverio\ArkEase Pro for Office");
+                Assert.Equal("", module.GetUICulture().Name);
+
+                // An upload keeps the mapping on OK and drops it on Ignore (the remote folder is gone).
+                MethodInfo upload = typeof(AddinModule).GetMethod("UploadWithProgress", BindingFlags.NonPublic | BindingFlags.Instance);
+                using (AnswerMessageBoxes())
+                {
+                    Assert.Equal(DialogResult.OK, upload.Invoke(module, new object[] { local, "/Docs/a.docx" }));
+                    Assert.Equal("/Docs/a.docx", module.FileMapping[local]);
+                    Directory.Delete(Path.Combine(server.Root, "Docs"), true);
+                    Assert.Equal(DialogResult.Ignore, upload.Invoke(module, new object[] { local, "/Docs/a.docx" }));
+                    Assert.Empty(module.FileMapping);
+                }
+            }
+            finally { server.Stop(); }
+        }
+
+        static void WithShareDialog(string[] options, Action<ShareFileForm> check)
+        {
+            var server = Server(options);
+            try
+            {
+                Module(server, new Word.Application());
+                using (AnswerMessageBoxes())
+                using (var form = new ShareFileForm("/report.txt"))
+                {
+                    form.Show();
+                    check(form);
+                }
+            }
+            finally { server.Stop(); }
+        }
+
+        [Fact]
+        public void ShareDialogFollowsTheServersPolicyAndVersion()
+        {
+            // The expiry, password and download limit that the policy requires come set and locked; before 2.5 there is no limit.
+            var policy = new[] { "--password-required", "--max-expire-days", "7", "--max-download", "5" };
+            foreach (string version in new[] { "2.5.0", "2.4.0" })
+            {
+                bool locks = version == "2.5.0";
+                WithShareDialog(new[] { "--version", version }.Concat(locks ? policy : new string[0]).ToArray(), form =>
+                {
+                    Until(() => Field<CheckBox>(form, "checkBox1").Enabled, "loaded " + version);
+                    Field<CheckBox>(form, "checkBox1").Checked = true;
+                    Until(() => Field<TextBox>(form, "textBox1").Text.Length > 0 && Field<CheckBox>(form, "checkBox1").Enabled, "created " + version);
+                    Assert.StartsWith("http://127.0.0.1:", Field<TextBox>(form, "textBox1").Text);
+                    foreach (string name in new[] { "checkBox2", "checkBox3", "checkBox4" })
+                        Assert.Equal(locks, Field<CheckBox>(form, name).Checked);
+                    Assert.Equal(!locks, Field<CheckBox>(form, "checkBox2").Enabled);
+                    Assert.False(Field<CheckBox>(form, "checkBox4").Enabled);
+                });
+            }
+            // Without the right to share, the dialog says so and closes.
+            WithShareDialog(new[] { "--version", "2.5.0", "--global-share", "off" }, form => Until(() => form.IsDisposed, "closed"));
+        }
+
+        [Fact]
+        public void HelpPageShipsAndUnregisterCleansUp()
+        {
+            string built = Path.GetDirectoryName(new Uri(typeof(AddinModule).Assembly.CodeBase).LocalPath);
+            Assert.True(File.Exists(Path.Combine(built, "Responsive_HTML5", "index.htm")));
+
+            // The installer's UserConfigPath file beside the add-in names the user config to delete.
+            string dir = Path.GetDirectoryName(AddinPath);
+            string help = Path.Combine(dir, "Responsive_HTML5", "index.htm");
+            string page = File.Exists(help) ? File.ReadAllText(help) : null;
+            string config = Path.GetTempFileName();
+            File.WriteAllText(Path.Combine(dir, "UserConfigPath"), config + Environment.NewLine);
+            Directory.CreateDirectory(Path.GetDirectoryName(help));
+            try
+            {
+                AddinModule.AddinUnregister(typeof(AddinModule));
+                Assert.False(File.Exists(config));
+                Assert.False(Directory.Exists(Path.GetDirectoryName(help)));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(dir, "UserConfigPath"));
+                if (page != null)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(help));
+                    File.WriteAllText(help, page);
+                }
+            }
+        }
+    }
+}
