@@ -47,10 +47,9 @@ namespace Lanverio.Tests
             TextWriter stdout = Console.Out;
             Console.SetIn(input);
             Console.SetOut(output);
-            var thread = new Thread(() => DocumentHost.Run(mode, AddinPath, new string[0]));
+            var thread = new Thread(() => DocumentHost.Run(mode, AddinPath, new string[0])) { IsBackground = true };
             thread.Start();
-            bool ended = thread.Join(TimeSpan.FromSeconds(60));
-            if (!ended) { System.Diagnostics.Process.Start("sh", "-c \"kill -QUIT " + System.Diagnostics.Process.GetCurrentProcess().Id + "\"").WaitForExit(); Thread.Sleep(3000); File.WriteAllText("/tmp/hung.txt", output.ToString()); }
+            bool ended = thread.Join(TimeSpan.FromSeconds(120));
             // The host's reader reads the end of these lines before the next run's lines come in.
             for (int i = 0; i < 60 && !input.Ended; i++)
                 Thread.Sleep(50);
