@@ -6,9 +6,6 @@ using Lanverio.LibCloud;
 using Lanverio.Stubs.CloudServer;
 using Xunit;
 
-// The add-in tests drive Windows Forms, settings and the console of this one process: run the tests one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Lanverio.Tests
 {
     public class LibCloudTests
