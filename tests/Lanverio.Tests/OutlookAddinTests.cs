@@ -21,7 +21,8 @@ using OlApplication = Microsoft.Office.Interop.Outlook.Application;
 
 namespace Lanverio.Tests
 {
-    [Collection(nameof(OfficeAddinTests))]
+    [CollectionDefinition(nameof(OutlookAddinTests), DisableParallelization = true)]
+    [Collection(nameof(OutlookAddinTests))]
     public class OutlookAddinTests
     {
         static Lanverio.OutlookAddin.Properties.Settings Settings => Lanverio.OutlookAddin.Properties.Settings.Default;
