@@ -227,10 +227,11 @@ namespace Lanverio.Stubs.CloudServer
                 Directory.CreateDirectory(full);
             if (status < 300 && method == "DELETE")
                 Remove(rel, full);
-            if (status < 300 && method == "PUT")
+            // A refused upload's body is read too: a reply sent before it can break the client's sending.
+            if (method == "PUT")
             {
-                using (FileStream fs = File.Create(full))
-                    req.InputStream.CopyTo(fs);
+                using (Stream to = status < 300 ? File.Create(full) : Stream.Null)
+                    req.InputStream.CopyTo(to);
             }
             Send(ctx, status, "", null);
         }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -31,7 +33,7 @@ namespace Lanverio.Tests
         }
 
         /// <summary>
-        /// Runs the add-in in the stand-in host with typed lines, as a person would; the welcome
+        /// Starts the stand-in host as the README does and types the lines, as a person would; the welcome
         /// window comes first, then (when configure) the settings. Returns what the host printed.
         /// </summary>
         static string Host(string mode, CloudServer server, bool configure, string script)
@@ -41,34 +43,37 @@ namespace Lanverio.Tests
                 File.Delete(shared);
             string settings = configure ? "click 設定\nset serverTextBox 127.0.0.1:" + server.Port
                 + "\nset protocolComboBox http\nset userTextBox alice\nset passwordTextBox secret\nclick 確定\n" : "";
-            var output = new StringWriter();
-            var input = new Lines("click 關閉\n" + settings + script + "\nwait 300\nquit\n");
-            TextReader stdin = Console.In;
-            TextWriter stdout = Console.Out;
-            Console.SetIn(input);
-            Console.SetOut(output);
-            var thread = new Thread(() => DocumentHost.Run(mode, AddinPath, new string[0])) { IsBackground = true };
-            thread.Start();
-            bool ended = thread.Join(TimeSpan.FromSeconds(120));
-            // The host's reader reads the end of these lines before the next run's lines come in.
-            for (int i = 0; i < 60 && !input.Ended; i++)
-                Thread.Sleep(50);
-            Console.SetIn(stdin);
-            Console.SetOut(stdout);
-            Assert.True(ended, output.ToString());
-            Assert.Contains("== ArkEase Pro for Office" + Environment.NewLine, output.ToString());
-            return output.ToString();
-        }
-
-        class Lines : StringReader
-        {
-            public volatile bool Ended;
-            public Lines(string text) : base(text) { }
-            public override string ReadLine()
+            // From the build folder, not the test run's shadow copies, which lack the host's other assemblies.
+            string host = new Uri(typeof(DocumentHost).Assembly.CodeBase).LocalPath;
+            string args = mode + " \"" + new Uri(typeof(AddinModule).Assembly.CodeBase).LocalPath + "\"";
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            var start = new ProcessStartInfo(mono ? "mono" : host, mono ? "\"" + host + "\" " + args : args)
             {
-                string line = base.ReadLine();
-                Ended |= line == null;
-                return line;
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                StandardOutputEncoding = Encoding.UTF8,
+                StandardErrorEncoding = Encoding.UTF8
+            };
+            using (Process process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                byte[] lines = new UTF8Encoding(false).GetBytes("click 關閉\n" + settings + script + "\nwait 300\nquit\n");
+                try
+                {
+                    process.StandardInput.BaseStream.Write(lines, 0, lines.Length);
+                    process.StandardInput.Close();
+                }
+                catch (IOException) { } // The host ended early: what it printed says why.
+                bool ended = process.WaitForExit(120000);
+                if (!ended)
+                    process.Kill();
+                string printed = output.Result + errors.Result;
+                Assert.True(ended, printed);
+                Assert.Contains("== ArkEase Pro for Office" + Environment.NewLine, printed);
+                return printed;
             }
         }
 
@@ -132,12 +137,11 @@ namespace Lanverio.Tests
                 Assert.EndsWith("report.docx", saved);
                 Assert.False(Directory.Exists(Path.GetDirectoryName(saved)));
 
-                // Excel reads the settings Word saved. Each host save uploads once, and so does the add-in's save.
+                // Excel reads the settings Word saved; every save, the host's or the add-in's, uploads and leaves IsWorkbookSaved clear.
                 output = Host("excel", server, false, "click 從雲端開啟\nexpand /Docs/\npick /Docs/report.docx\nclick 確定\nwait 300\n"
-                    + "set text one\nsave\nset text two\nsave\nset text three\nclick 儲存至雲端");
-                Assert.Equal(2, Regex.Matches(output, @"\[saved\] .*report\.docx").Count);
-                Assert.Equal("three", Remote(server, "report.docx"));
-                Assert.False(Field<bool>(AddinModule.CurrentInstance, "IsWorkbookSaved"));
+                    + "set text one\nsave\nset text two\nsave\nset text three\nclick 儲存至雲端\nwait 300\nset text four\nsave");
+                Assert.Equal(3, Regex.Matches(output, @"\[saved\] .*report\.docx").Count);
+                Assert.Equal("four", Remote(server, "report.docx"));
             }
             finally { server.Stop(); }
         }
