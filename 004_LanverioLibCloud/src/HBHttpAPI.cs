@@ -39,6 +39,21 @@ namespace Lanverio.LibCloud
             BasePath = basePath;
         }
 
+        public void SetProxy(string address, int port)
+        {
+            proxy = new WebProxy(new UriBuilder("http", address, port).Uri);
+        }
+
+        /// <summary>
+        /// Logs in to the proxy that SetProxy set; without one there is none to log in to.
+        /// </summary>
+        public void SetProxyAuth(string user, string password)
+        {
+            WebProxy webProxy = proxy as WebProxy;
+            if (webProxy != null)
+                webProxy.Credentials = new NetworkCredential(user, password);
+        }
+
         /// <summary>
         /// The URL of a route: the server address, then BasePath unless useBasePath is false, then
         /// the name.
@@ -73,12 +88,12 @@ namespace Lanverio.LibCloud
 
             try
             {
-                if (body != null || bodyStream != null)
+                if (body != null)
                 {
-                    if (body != null)
-                    {
-                        bodyStream = new MemoryStream(body);
-                    }
+                    bodyStream = new MemoryStream(body);
+                }
+                if (bodyStream != null)
+                {
                     request.AllowWriteStreamBuffering = false;
                     request.ContentLength = bodyStream.Length - bodyStream.Position;
                     using (Stream requestStream = request.GetRequestStream())

@@ -17,11 +17,7 @@ namespace Lanverio.LibCloud
     public class HBWebDAVAPI : HBHttpAPI
     {
         private const string WEBDAV_PATH = "remote.php/webdav/";
-
-        public HBWebDAVAPI()
-        {
-            BasePath = WEBDAV_PATH;
-        }
+        protected const string SYSTEM_INFO_PATH = "index.php/apps/hb_api/libcloud/system_info";
 
         public HBWebDAVAPI(string user, string pass, string server, IWebProxy proxy)
             : base(user, pass, server, proxy, WEBDAV_PATH)
@@ -42,7 +38,7 @@ namespace Lanverio.LibCloud
         public HBResponse SystemInfo()
         {
             HBResponse hbResponse = new HBResponse();
-            using (var response = syncHTTPRequest(getServerUrl("index.php/apps/hb_api/libcloud/system_info", false), "GET"))
+            using (var response = syncHTTPRequest(getServerUrl(SYSTEM_INFO_PATH, false), "GET"))
             {
                 hbResponse.StatusCode = (int)response.StatusCode;
                 using (StreamReader sr = new StreamReader(response.GetResponseStream()))

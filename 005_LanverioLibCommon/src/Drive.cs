@@ -38,17 +38,17 @@ namespace Lanverio.LibCommon {
             return ub.ToString().TrimEnd('/');
         }
 
-        public void SetProxy(string address, int port) {
-            Proxy = new WebProxy(new UriBuilder("http", address, port).Uri);
-        }
-
         /// <summary>
-        /// Logs in to the proxy that SetProxy set; without one there is none to log in to.
+        /// Whether a file or folder is at the path.
         /// </summary>
-        public void SetProxyAuth(string user, string password) {
-            WebProxy webProxy = Proxy as WebProxy;
-            if (webProxy != null)
-                webProxy.Credentials = new NetworkCredential(user, password);
+        public bool Exists(string path) {
+            try {
+                GetFolderInfo(path);
+                return true;
+            }
+            catch (PathException) {
+                return false;
+            }
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Lanverio.LibCommon {
         /// Any HTTP answer, a refusal too, shows that the server is there; a WebException that it is not.
         /// </summary>
         private void Answer() {
-            using (syncHTTPRequest(getServerUrl("index.php/apps/hb_api/libcloud/system_info", false), "GET")) {
+            using (syncHTTPRequest(getServerUrl(SYSTEM_INFO_PATH, false), "GET")) {
             }
         }
     }

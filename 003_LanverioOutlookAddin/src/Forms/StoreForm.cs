@@ -55,7 +55,7 @@ namespace Lanverio.OutlookAddin.Forms
 							break;
 						BeginInvoke((MethodInvoker)(() => label1.Text = info.FileName));
 						string remotePath = folderName.TrimEnd('/') + "/" + info.FileName;
-						if (!Exists(drive, remotePath) || Ask(TextResource.FileExistsOverwriteMessage, info.FileName, MessageBoxIcon.Question) == DialogResult.Yes)
+						if (!drive.Exists(remotePath) || Ask(TextResource.FileExistsOverwriteMessage, info.FileName, MessageBoxIcon.Question) == DialogResult.Yes)
 						{
 							drive.Upload(info.FullPath, remotePath, (done, total) =>
 							{
@@ -78,19 +78,6 @@ namespace Lanverio.OutlookAddin.Forms
 			});
 			thread.IsBackground = true;
 			thread.Start();
-		}
-
-		private static bool Exists(Drive drive, string remotePath)
-		{
-			try
-			{
-				drive.GetFolderInfo(remotePath);
-				return true;
-			}
-			catch (PathException)
-			{
-				return false;
-			}
 		}
 
 		private DialogResult Ask(string message, string fileName, MessageBoxIcon icon)
