@@ -139,20 +139,16 @@ namespace AddinExpress.MSO
     /// <summary>The item events of one Outlook folder; the host raises none of them.</summary>
     public abstract class ADXOutlookItemsEvents : IDisposable
     {
-        private object folderObj;
-
         protected ADXOutlookItemsEvents(ADXAddinModule module)
         {
         }
 
         public void ConnectTo(object folder, bool eventClassReleasesComObject)
         {
-            folderObj = folder;
         }
 
         public void RemoveConnection()
         {
-            folderObj = null;
         }
 
         public void Dispose()

@@ -84,7 +84,8 @@ namespace DokanNet {
                         string target = Path(Arg(2));
                         Open(target, FileAccess.GenericWrite, FileMode.Create, false, info => {
                             for (int offset = 0; offset < data.Length; offset += 65536) {
-                                byte[] chunk = data.Skip(offset).Take(65536).ToArray();
+                                byte[] chunk = new byte[Math.Min(65536, data.Length - offset)];
+                                Buffer.BlockCopy(data, offset, chunk, 0, chunk.Length);
                                 Check("WriteFile", target, ops.WriteFile(target, chunk, out int written, offset, info));
                             }
                         });

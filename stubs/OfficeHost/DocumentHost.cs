@@ -250,10 +250,10 @@ namespace Lanverio.Stubs.OfficeHost
                 cancelled = version.Major >= 12 && Components<ADXRibbonCommand>().Any(c => c.IdMso == "FileSave" && !c.RaiseAction(this));
                 if (!cancelled)
                 {
-                    if (path != null) path = Path.GetFullPath(path);
-                    if (doc is Word.Document d) { if (path == null) d.Save(); else d.SaveAs(path); }
-                    else if (doc is Excel.Workbook x) { if (path == null) x.Save(); else x.SaveAs(path); }
-                    else if (doc is PowerPoint.Presentation p) { if (path == null) p.Save(); else p.SaveAs(path); }
+                    if (path == null) doc.Save();
+                    else if (doc is Word.Document d) d.SaveAs(Path.GetFullPath(path));
+                    else if (doc is Excel.Workbook x) x.SaveAs(Path.GetFullPath(path));
+                    else ((PowerPoint.Presentation)doc).SaveAs(Path.GetFullPath(path));
                 }
                 Console.WriteLine((cancelled ? "[cancelled] " : "[saved] ") + doc.FullName);
             }

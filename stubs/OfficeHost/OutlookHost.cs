@@ -105,10 +105,14 @@ namespace Lanverio.Stubs.OfficeHost
             if (send)
             {
                 var mail = (MailItem)item;
-                var names = Enumerable.Range(1, mail.Attachments.Count).Select(i => mail.Attachments[i].FileName);
                 Console.WriteLine("--- sent mail ---" + Environment.NewLine + "To: " + mail.To + Environment.NewLine + "Subject: " + mail.Subject
-                    + Environment.NewLine + "Attachments: " + string.Join(", ", names) + Environment.NewLine + mail.HTMLBody + Environment.NewLine + "--- end ---");
+                    + Environment.NewLine + "Attachments: " + string.Join(", ", FileNames(mail)) + Environment.NewLine + mail.HTMLBody + Environment.NewLine + "--- end ---");
             }
+        }
+
+        private static string[] FileNames(MailItem mail)
+        {
+            return Enumerable.Range(1, mail.Attachments.Count).Select(i => mail.Attachments[i].FileName).ToArray();
         }
 
         /// <summary>The explorer window (inspector null) or a mail window.</summary>
@@ -136,16 +140,16 @@ namespace Lanverio.Stubs.OfficeHost
                 Controls.Add(toolbar);
                 attachments.ContextMenuStrip = menu;
                 attachments.SelectedIndexChanged += (s, e) => Track();
-                menu.Opening += (s, e) => Program.Try(() => events.RaiseAttachmentContextMenuDisplay(null,
-                    inspector == null ? explorer.AttachmentSelection : inspector.AttachmentSelection));
+                menu.Opening += (s, e) => Program.Try(() => events.RaiseAttachmentContextMenuDisplay(null, Window.AttachmentSelection));
                 to.TextChanged += (s, e) => mail.To = to.Text;
                 subject.TextChanged += (s, e) => mail.Subject = subject.Text;
                 body.TextChanged += (s, e) => mail.HTMLBody = body.Text;
                 var timer = new Timer { Interval = 300, Enabled = true };
                 timer.Tick += (s, e) => ShowAttachments();
+                FormClosed += (s, e) => timer.Dispose();
                 LocationChanged += (s, e) => Track();
                 SizeChanged += (s, e) => Track();
-                Activated += (s, e) => (inspector == null ? (Action)explorer.Activate : inspector.Activate)();
+                Activated += (s, e) => Window.Activate();
                 if (inspector != null)
                 {
                     mailWindows.Add(this);
@@ -155,24 +159,16 @@ namespace Lanverio.Stubs.OfficeHost
                 }
             }
 
-            private object Window => (object)inspector ?? explorer;
+            private AppWindow Window => (AppWindow)inspector ?? explorer;
 
             /// <summary>Keeps the Outlook window's bounds and attachment selection in step with this window.</summary>
             private void Track()
             {
                 if (explorer == null)
                     return;
-                var selection = new Selection(attachments.SelectedIndices.Cast<int>().Select(i => (object)mail.Attachments[i + 1]).ToArray());
-                if (inspector == null)
-                {
-                    explorer.AttachmentSelection = selection;
-                    explorer.Left = Left; explorer.Top = Top; explorer.Width = Width; explorer.Height = Height;
-                }
-                else
-                {
-                    inspector.AttachmentSelection = selection;
-                    inspector.Left = Left; inspector.Top = Top; inspector.Width = Width; inspector.Height = Height;
-                }
+                AppWindow window = Window;
+                window.AttachmentSelection = new Selection(attachments.SelectedIndices.Cast<int>().Select(i => (object)mail.Attachments[i + 1]).ToArray());
+                window.Left = Left; window.Top = Top; window.Width = Width; window.Height = Height;
             }
 
             public void Show(MailItem item)
@@ -233,7 +229,7 @@ namespace Lanverio.Stubs.OfficeHost
 
             private void ShowAttachments()
             {
-                var names = Enumerable.Range(1, mail.Attachments.Count).Select(i => mail.Attachments[i].FileName).ToArray();
+                string[] names = FileNames(mail);
                 if (!names.SequenceEqual(attachments.Items.Cast<string>()))
                 {
                     attachments.Items.Clear();

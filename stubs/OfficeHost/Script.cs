@@ -42,7 +42,8 @@ namespace Lanverio.Stubs.OfficeHost
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && seen.Add(f)).ToList())
             {
-                Console.WriteLine("== " + form.Text + (MessageText(form) == null ? "" : ": " + MessageText(form)));
+                string message = MessageText(form);
+                Console.WriteLine("== " + form.Text + (message == null ? "" : ": " + message));
                 form.FormClosed += (sender, closed) => form.Owner = null;
             }
         }

@@ -1,4 +1,5 @@
 // Stand-in for the Office core interop (Microsoft.Office.Core): MsoTriState, and the file behind a document, workbook or presentation.
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -18,6 +19,11 @@ namespace Microsoft.Office.Core
         public string Name { get { return Path.GetFileName(FullName); } }
         public bool Saved { get; set; } = true;
         public string Text { get { return text; } set { text = value ?? ""; Saved = false; } }
+
+        /// <summary>
+        /// Writes the file where it is; a new one, which has no path yet, throws.
+        /// </summary>
+        public abstract void Save();
 
         protected OfficeFile(string fullName)
         {
@@ -48,5 +54,23 @@ namespace Microsoft.Office.Core
                 throw new IOException(Name + " has not been saved yet: save it as a file first.");
             }
         }
+    }
+
+    /// <summary>
+    /// The open documents, workbooks or presentations of an application: the last one opened is
+    /// the active one, and a new one is named from the prefix, such as "Document1".
+    /// </summary>
+    public abstract class OfficeFiles<T> where T : OfficeFile
+    {
+        protected readonly List<T> list = new List<T>();
+        private readonly string prefix;
+        private int created;
+
+        protected OfficeFiles(string prefix) { this.prefix = prefix; }
+        internal T Active { get { return list.Count > 0 ? list[list.Count - 1] : null; } }
+
+        protected string NextName() { return prefix + ++created; }
+        protected T Activate(T file) { list.Add(file); return file; }
+        protected static void CheckExists(string path) { if (!File.Exists(path)) throw new FileNotFoundException(path); }
     }
 }

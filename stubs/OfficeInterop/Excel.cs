@@ -37,29 +37,25 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class Workbooks : IEnumerable<Workbook>
+    public class Workbooks : OfficeFiles<Workbook>, IEnumerable<Workbook>
     {
         private readonly Application app;
-        private readonly List<Workbook> list = new List<Workbook>();
-        private int created;
 
-        internal Workbooks(Application app) { this.app = app; }
-        internal Workbook Active { get { return list.Count > 0 ? list[list.Count - 1] : null; } }
+        internal Workbooks(Application app) : base("Book") { this.app = app; }
 
         public Workbook Add()
         {
-            return Activate(new Workbook(app, "Book" + ++created, XlFileFormat.xlOpenXMLWorkbook));
+            return Activate(new Workbook(app, NextName(), XlFileFormat.xlOpenXMLWorkbook));
         }
 
         public Workbook Open(string Filename)
         {
-            if (!File.Exists(Filename)) throw new FileNotFoundException(Filename);
+            CheckExists(Filename);
             bool xls = Path.GetExtension(Filename).ToLower() == ".xls";
             return Activate(new Workbook(app, Filename, xls ? XlFileFormat.xlExcel8 : XlFileFormat.xlOpenXMLWorkbook));
         }
 
         internal void Remove(Workbook wb) { list.Remove(wb); }
-        private Workbook Activate(Workbook wb) { list.Add(wb); return wb; }
         public IEnumerator<Workbook> GetEnumerator() { return new List<Workbook>(list).GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
@@ -80,7 +76,7 @@ namespace Microsoft.Office.Interop.Excel
         /// Raises WorkbookBeforeSave every time, also from inside its own handler, and writes
         /// unless cancelled.
         /// </summary>
-        public void Save()
+        public override void Save()
         {
             CheckHasFile();
             if (app.RaiseBeforeSave(this, false)) return;

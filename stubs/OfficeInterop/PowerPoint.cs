@@ -1,6 +1,4 @@
 // Stand-in for the PowerPoint interop (Microsoft.Office.Interop.PowerPoint): only the members this product and the stand-in host call.
-using System.Collections.Generic;
-using System.IO;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
@@ -42,27 +40,22 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal void RaiseSave(Presentation pres) { PresentationSave?.Invoke(pres); }
     }
 
-    public class Presentations
+    public class Presentations : OfficeFiles<Presentation>
     {
         private readonly Application app;
-        private readonly List<Presentation> list = new List<Presentation>();
-        private int created;
 
-        internal Presentations(Application app) { this.app = app; }
-        internal Presentation Active { get { return list.Count > 0 ? list[list.Count - 1] : null; } }
+        internal Presentations(Application app) : base("Presentation") { this.app = app; }
 
         public Presentation Add(MsoTriState WithWindow = MsoTriState.msoTrue)
         {
-            return Activate(new Presentation(app, "Presentation" + ++created));
+            return Activate(new Presentation(app, NextName()));
         }
 
         public Presentation Open(string FileName, MsoTriState ReadOnly = MsoTriState.msoFalse, MsoTriState Untitled = MsoTriState.msoFalse, MsoTriState WithWindow = MsoTriState.msoTrue)
         {
-            if (!File.Exists(FileName)) throw new FileNotFoundException(FileName);
+            CheckExists(FileName);
             return Activate(new Presentation(app, FileName));
         }
-
-        private Presentation Activate(Presentation p) { list.Add(p); return p; }
     }
 
     public class Presentation : OfficeFile
@@ -74,7 +67,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// <summary>
         /// Raises PresentationBeforeSave, writes unless cancelled, then raises PresentationSave.
         /// </summary>
-        public void Save()
+        public override void Save()
         {
             CheckHasFile();
             if (app.RaiseBeforeSave(this)) return;

@@ -1,5 +1,4 @@
 // Stand-in for the Word interop (Microsoft.Office.Interop.Word): only the members this product and the stand-in host call.
-using System.Collections.Generic;
 using System.IO;
 using Microsoft.Office.Core;
 
@@ -46,28 +45,23 @@ namespace Microsoft.Office.Interop.Word
         public string Caption { get { return document.Name; } }
     }
 
-    public class Documents
+    public class Documents : OfficeFiles<Document>
     {
         private readonly Application app;
-        private readonly List<Document> list = new List<Document>();
-        private int created;
 
-        internal Documents(Application app) { this.app = app; }
-        internal Document Active { get { return list.Count > 0 ? list[list.Count - 1] : null; } }
+        internal Documents(Application app) : base("Document") { this.app = app; }
 
         public Document Add()
         {
-            return Activate(new Document(app, "Document" + ++created, (int)WdSaveFormat.wdFormatXMLDocument));
+            return Activate(new Document(app, NextName(), (int)WdSaveFormat.wdFormatXMLDocument));
         }
 
         public Document Open(string FileName)
         {
-            if (!File.Exists(FileName)) throw new FileNotFoundException(FileName);
+            CheckExists(FileName);
             bool doc = Path.GetExtension(FileName).ToLower() == ".doc";
             return Activate(new Document(app, FileName, (int)(doc ? WdSaveFormat.wdFormatDocument : WdSaveFormat.wdFormatXMLDocument)));
         }
-
-        private Document Activate(Document d) { list.Add(d); return d; }
     }
 
     public class Document : OfficeFile
@@ -86,7 +80,7 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>
         /// Raises DocumentBeforeSave (not again from inside its own handler) and writes unless cancelled.
         /// </summary>
-        public void Save()
+        public override void Save()
         {
             CheckHasFile();
             if (!inBeforeSave && BeforeSave(false)) return;

@@ -115,14 +115,33 @@ namespace Microsoft.Office.Interop.Outlook
         Selection Selection { get; }
     }
 
-    /// <summary>An explorer window; Handle is the host window that stands for it.</summary>
-    public class Explorer : _Explorer, IWin32Window
+    /// <summary>What an explorer and an inspector window share: the selected attachments, the bounds, activation.</summary>
+    public abstract class AppWindow
     {
-        private readonly Application application;
+        protected readonly Application application;
 
-        internal Explorer(Application application, IntPtr handle)
+        protected AppWindow(Application application)
         {
             this.application = application;
+        }
+
+        public Selection AttachmentSelection { get; set; } = new Selection();
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+
+        public void Activate()
+        {
+            application.Activate(this);
+        }
+    }
+
+    /// <summary>An explorer window; Handle is the host window that stands for it.</summary>
+    public class Explorer : AppWindow, _Explorer, IWin32Window
+    {
+        internal Explorer(Application application, IntPtr handle) : base(application)
+        {
             Handle = handle;
             CurrentFolder = application.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
         }
@@ -131,18 +150,8 @@ namespace Microsoft.Office.Interop.Outlook
         public NameSpace Session => application.Session;
         public MAPIFolder CurrentFolder { get; }
         public Selection Selection { get; set; } = new Selection();
-        public Selection AttachmentSelection { get; set; } = new Selection();
         /// <summary>The stand-in has no inline replies.</summary>
         public object ActiveInlineResponse => null;
-        public int Left { get; set; }
-        public int Top { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
-
-        public void Activate()
-        {
-            application.Activate(this);
-        }
     }
 
     public interface _Inspector
@@ -150,28 +159,15 @@ namespace Microsoft.Office.Interop.Outlook
         object CurrentItem { get; }
     }
 
-    public class Inspector : _Inspector
+    public class Inspector : AppWindow, _Inspector
     {
-        private readonly Application application;
-
-        internal Inspector(Application application, MailItem item)
+        internal Inspector(Application application, MailItem item) : base(application)
         {
-            this.application = application;
             CurrentItem = item;
         }
 
         public object CurrentItem { get; }
-        public Selection AttachmentSelection { get; set; } = new Selection();
         public bool Visible { get; private set; }
-        public int Left { get; set; }
-        public int Top { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
-
-        public void Activate()
-        {
-            application.Activate(this);
-        }
 
         internal void Display()
         {
