@@ -13,7 +13,6 @@ using Lanverio.OfficeAddin;
 using Lanverio.OfficeAddin.Forms;
 using Lanverio.Stubs.CloudServer;
 using Lanverio.Stubs.OfficeHost;
-using Microsoft.Win32;
 using Xunit;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -212,15 +211,7 @@ namespace Lanverio.Tests
                 foreach (string name in new[] { "../b.docx", "", dir + "x/b.docx" })
                     Assert.IsType<ArgumentException>(Assert.Throws<TargetInvocationException>(() => combine.Invoke(null, new object[] { dir, name })).InnerException);
 
-                using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Lanverio\ArkEase Pro for Office"))
-                {
-                    key.SetValue("zh-CN", 1);
-                    Assert.Equal("zh-CN", module.GetUICulture().Name);
-                    key.SetValue("zh-TW", 1);
-                    Assert.Equal("zh-TW", module.GetUICulture().Name);
-                }
-                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Lanverio\ArkEase Pro for Office");
-                Assert.Equal("", module.GetUICulture().Name);
+                OutlookAddinTests.CultureFollowsRegistry(@"Software\Lanverio\ArkEase Pro for Office", module.GetUICulture);
 
                 // An upload keeps the mapping on OK and drops it on Ignore (the remote folder is gone).
                 MethodInfo upload = typeof(AddinModule).GetMethod("UploadWithProgress", BindingFlags.NonPublic | BindingFlags.Instance);

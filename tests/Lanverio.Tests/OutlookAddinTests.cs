@@ -74,6 +74,20 @@ namespace Lanverio.Tests
             return output.ToString();
         }
 
+        /// <summary>The add-in's UI language comes from its registry key: zh-TW before zh-CN, else the system's.</summary>
+        internal static void CultureFollowsRegistry(string key, Func<System.Globalization.CultureInfo> culture)
+        {
+            using (var k = Registry.CurrentUser.CreateSubKey(key))
+            {
+                k.SetValue("zh-CN", 1);
+                Assert.Equal("zh-CN", culture().Name);
+                k.SetValue("zh-TW", 1);
+                Assert.Equal("zh-TW", culture().Name);
+            }
+            Registry.CurrentUser.DeleteSubKeyTree(key);
+            Assert.Equal("", culture().Name);
+        }
+
         static string Sent(string output, string subject) => Regex.Match(output, "--- sent mail ---\\s+To: .*\\s+Subject: " + Regex.Escape(subject) + "\\s+(?s:.*?)--- end ---").Value;
 
         // Answered dialogs stay referenced and lose their owner: Mono's finalizer of an undisposed owned form fails.
@@ -351,16 +365,7 @@ namespace Lanverio.Tests
             Assert.IsType<NotSupportedException>(refusal);
             Assert.Equal(Lanverio.LibCommon.TextResource.ConfigureFirst, refusal.Message);
 
-            const string key = @"Software\Lanverio\ArkEase Pro for Outlook";
-            using (var k = Registry.CurrentUser.CreateSubKey(key))
-            {
-                k.SetValue("zh-CN", 1);
-                Assert.Equal("zh-CN", module.GetUICulture().Name);
-                k.SetValue("zh-TW", 1);
-                Assert.Equal("zh-TW", module.GetUICulture().Name);
-            }
-            Registry.CurrentUser.DeleteSubKeyTree(key);
-            Assert.Equal("", module.GetUICulture().Name);
+            CultureFollowsRegistry(@"Software\Lanverio\ArkEase Pro for Outlook", module.GetUICulture);
 
             // Unregistering removes the host's add-in key, the user config named by UserConfigPath and the help pages.
             // The help pages are copied beside the add-in; the test runner runs a shadow copy of it.
