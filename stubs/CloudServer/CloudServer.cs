@@ -134,7 +134,7 @@ namespace Lanverio.Stubs.CloudServer
                 try
                 {
                     HttpListenerContext ctx = listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+                    new Thread(() => Handle(ctx)) { IsBackground = true }.Start();
                 }
                 catch (Exception)
                 {

@@ -57,8 +57,14 @@ namespace Lanverio.Tests
             };
             using (Process process = Process.Start(start))
             {
-                var output = process.StandardOutput.ReadToEndAsync();
-                var errors = process.StandardError.ReadToEndAsync();
+                // Read on threads of their own: reads that last as long as the host would hold the thread pool's few threads.
+                string output = "", errors = "";
+                var readers = new[] { new Thread(() => output = process.StandardOutput.ReadToEnd()), new Thread(() => errors = process.StandardError.ReadToEnd()) };
+                foreach (Thread reader in readers)
+                {
+                    reader.IsBackground = true;
+                    reader.Start();
+                }
                 byte[] lines = new UTF8Encoding(false).GetBytes("click 關閉\n" + settings + script + "\nwait 300\nquit\n");
                 try
                 {
@@ -69,8 +75,9 @@ namespace Lanverio.Tests
                 bool ended = process.WaitForExit(120000);
                 if (!ended)
                     process.Kill();
-                string printed = output.Result + errors.Result;
-                Assert.True(ended, printed);
+                bool read = readers.All(reader => reader.Join(30000));
+                string printed = output + errors;
+                Assert.True(ended && read, printed);
                 Assert.Contains("== ArkEase Pro for Office" + Environment.NewLine, printed);
                 return printed;
             }

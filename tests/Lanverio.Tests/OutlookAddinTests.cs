@@ -65,7 +65,7 @@ namespace Lanverio.Tests
             TextWriter stdout = Console.Out;
             Console.SetIn(new StringReader(script + "\nwait 300\nquit\n"));
             Console.SetOut(output);
-            var thread = new Thread(() => OutlookHost.Run(typeof(AddinModule).Assembly.Location, files));
+            var thread = new Thread(() => OutlookHost.Run(typeof(AddinModule).Assembly.Location, files)) { IsBackground = true };
             thread.Start();
             bool ended = thread.Join(TimeSpan.FromSeconds(150));
             Console.SetIn(stdin);
