@@ -138,7 +138,8 @@ namespace Lanverio.Stubs.CloudServer
                 }
                 catch (Exception)
                 {
-                    // GetContext throws once Stop closes the listener.
+                    // GetContext throws once Stop closes the listener (under Mono it still says it listens).
+                    return;
                 }
             }
         }
