@@ -12,7 +12,7 @@ namespace Lanverio.Stubs.OfficeHost
     /// to its handler (which returns false for a verb it does not know), the others act on the
     /// top-most open window, so that they also answer modal dialogs and message boxes:
     ///   click TEXT|NAME|RESULT   click a button by its text, name or DialogResult (waits for it)
-    ///   set NAME VALUE           fill a text box, or check (true/false) a check box, by name
+    ///   set NAME VALUE           fill a text box, check (true/false) a check box, or pick a date, by name
     ///   type TEXT                fill the focused box (a file dialog's file name: "a" "b" for two)
     ///   check|uncheck NODE       tick a tree node (by path or text)   expand NODE, pick NODE (select)
     ///   rename NODE NEWNAME      edit a tree node's label             wait MS, show (print the window)
@@ -89,14 +89,26 @@ namespace Lanverio.Stubs.OfficeHost
                 case "click":
                     var button = WaitFor(() => Find<Button>(c => Label(c.Text) == arg || c.Name == arg
                         || c.DialogResult.ToString() == arg));
-                    action = button.PerformClick;
+                    action = () =>
+                    {
+                        if (TakeFocus(button))
+                            button.PerformClick();
+                    };
                     break;
                 case "set":
                     var field = WaitFor(() => Find<Control>(c => c.Name == first));
                     action = () =>
                     {
+                        if (!TakeFocus(field))
+                            return;
                         if (field is CheckBox)
                             ((CheckBox)field).Checked = bool.Parse(rest);
+                        else if (field is DateTimePicker)
+                        {
+                            // A day picked in the drop-down: the value, then CloseUp as Windows raises it.
+                            ((DateTimePicker)field).Value = DateTime.Parse(rest);
+                            typeof(DateTimePicker).GetMethod("OnCloseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field, new object[] { EventArgs.Empty });
+                        }
                         else
                             field.Text = rest;
                     };
@@ -161,6 +173,18 @@ namespace Lanverio.Stubs.OfficeHost
                 last = now;
                 Thread.Sleep(150);
             }
+        }
+
+        /// <summary>
+        /// Moves the focus to the control, as a mouse click does: the box that had it is validated, and
+        /// false means it refused (the focus stays there).
+        /// </summary>
+        private static bool TakeFocus(Control control)
+        {
+            if (!control.CanSelect)
+                return true;
+            control.Focus();
+            return ((ContainerControl)control.GetContainerControl()).ActiveControl == control;
         }
 
         private static T WaitFor<T>(Func<T> find) where T : class

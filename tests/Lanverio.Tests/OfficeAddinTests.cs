@@ -40,7 +40,8 @@ namespace Lanverio.Tests
             string shared = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ArkEase Pro for Office", "user.config");
             if (configure && File.Exists(shared))
                 File.Delete(shared);
-            string settings = configure ? "click 設定\nset serverTextBox 127.0.0.1:" + server.Port
+            // A first start: OK keeps the defaults, which the second opening shows.
+            string settings = configure ? "click 設定\nclick 確定\nclick 設定\nshow\nset serverTextBox 127.0.0.1:" + server.Port
                 + "\nset protocolComboBox http\nset userTextBox alice\nset passwordTextBox secret\nclick 確定\n" : "";
             // From the build folder, not the test run's shadow copies, which lack the host's other assemblies.
             string host = new Uri(typeof(DocumentHost).Assembly.CodeBase).LocalPath;
@@ -135,6 +136,7 @@ namespace Lanverio.Tests
             {
                 string output = Host("word", server, true, "set text first\nclick 儲存至雲端\npick /Docs/\nset textBox1 draft.tmp\nclick 確定\nclick OK\n"
                     + "click 儲存至雲端\npick /Docs/\nset textBox1 report\nclick 確定\nwait 300\nset text second\nsave");
+                Assert.Contains("protocolComboBox: https" + Environment.NewLine, output);
                 Assert.Contains("伺服器不允許上傳「draft.tmp.docx」", output);
                 Assert.False(File.Exists(Path.Combine(server.Root, "Docs", "draft.tmp.docx")));
                 Assert.Equal("second", Remote(server, "report.docx"));
@@ -177,13 +179,24 @@ namespace Lanverio.Tests
             var server = Server("--version", "2.5.0");
             try
             {
+                DateTime day = DateTime.Today.AddDays(3);
                 string output = Host("word", server, true, "click 共享連結\nclick OK\nclick 儲存至雲端\npick /Docs/\nset textBox1 shared\nclick 確定\nwait 300\n"
                     // Setting a box again waits until the dialog has finished the change and enabled it again.
-                    + "click 共享連結\nset checkBox1 true\nset checkBox1 true\nshow\nset checkBox1 false\nset checkBox1 false\nclick 關閉");
+                    + "click 共享連結\nset checkBox1 true\nset checkBox1 true\nshow\nset checkBox3 true\nset checkBox3 true\n"
+                    // The password check refuses to leave the box, so the apply click stays undone.
+                    + "click button3\nset textBox2 ab!\nclick button3\nshow\nset textBox2 abcd1234\nclick button3\n"
+                    + "set checkBox2 true\nset checkBox2 true\nset dateTimePicker1 " + day.ToString("yyyy-MM-dd") + "\nwait 500\nclick 關閉");
                 Assert.Contains("請先將文件儲存至雲端", output);
                 Assert.Contains("textBox1: " + server.Url + "/index.php/apps/hb_api/s?t=", output);
-                var link = (HBShareDetail)new HBShareAPI("alice", "secret", server.Url, null).GetShares("/Docs/shared.docx", 3).Data;
-                Assert.Null(link.Id);
+                Assert.Contains("Button button3: 套用", output);
+                var api = new HBShareAPI("alice", "secret", server.Url, null);
+                var link = (HBShareDetail)api.GetShares("/Docs/shared.docx", 3).Data;
+                Assert.Equal("abcd1234", link.Password);
+                Assert.Equal(day.AddDays(1).AddSeconds(-1), link.ExpirationDate);
+
+                Host("word", server, false, "click 從雲端開啟\nexpand /Docs/\npick /Docs/shared.docx\nclick 確定\nwait 300\n"
+                    + "click 共享連結\nset checkBox1 false\nset checkBox1 false\nclick 關閉");
+                Assert.Null(((HBShareDetail)api.GetShares("/Docs/shared.docx", 3).Data).Id);
             }
             finally { server.Stop(); }
         }
@@ -268,6 +281,17 @@ namespace Lanverio.Tests
                         Assert.Equal(locks, Field<CheckBox>(form, name).Checked);
                     Assert.Equal(!locks, Field<CheckBox>(form, "checkBox2").Enabled);
                     Assert.False(Field<CheckBox>(form, "checkBox4").Enabled);
+                    if (locks)
+                    {
+                        // A limit above the server's is refused, and the box shows the server's limit again.
+                        var box = Field<TextBox>(form, "textBox3");
+                        Field<Button>(form, "button4").PerformClick();
+                        box.Text = "9";
+                        Field<Button>(form, "button4").PerformClick();
+                        Until(() => box.Text != "9", "refused");
+                        Assert.Equal("5", box.Text);
+                        Assert.True(box.Enabled);
+                    }
                 });
             }
             // Without the right to share, the dialog says so and closes.

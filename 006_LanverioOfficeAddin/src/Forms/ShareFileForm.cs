@@ -93,6 +93,9 @@ namespace Lanverio.OfficeAddin.Forms
       this.button3.Click += new System.EventHandler(this.button3_Click);
       this.button4.Click += new System.EventHandler(this.button4_Click);
       this.textBox2.Validating += new CancelEventHandler(Validation.passwordTextBox_Validating);
+      // Mono validates every box, disabled ones too, as the form closes: an empty password box must
+      // not keep the dialog open.
+      this.FormClosing += (s, e) => e.Cancel = false;
       this.textBox3.Validating += new CancelEventHandler(maxInt_Validating);
       // Both KeyPress handlers run, in the order they were added.
       this.textBox3.KeyPress += new KeyPressEventHandler(Handler.integerTextBox_KeyPress);
@@ -456,6 +459,7 @@ namespace Lanverio.OfficeAddin.Forms
             checkBox4.Checked = true;
             checkBox4.CheckedChanged += checkBox4_CheckedChanged;
             textBox3.Enabled = button4.Enabled = true;
+            downloadNumber = share.downloadNumber;
             textBox3.Text = share.downloadNumber.ToString();
           }
           // The checkBox5 option is available only while a password is set.

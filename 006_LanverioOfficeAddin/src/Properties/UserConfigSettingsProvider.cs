@@ -59,6 +59,12 @@ namespace Lanverio.OfficeAddin.Properties
             }
             foreach (SettingsPropertyValue value in values)
             {
+                // Only changed values are written, as on Windows: Mono's Reset saves every value,
+                // and one never read would be written as empty instead of keeping its default.
+                if (!value.IsDirty)
+                {
+                    continue;
+                }
                 var element = section.Settings.Get(value.Name);
                 if (element == null)
                 {
@@ -85,7 +91,8 @@ namespace Lanverio.OfficeAddin.Properties
             if (group != null && group.Sections.Get((string)context["GroupName"]) != null)
             {
                 group.Sections.Remove((string)context["GroupName"]);
-                config.Save(ConfigurationSaveMode.Modified);
+                // Mono writes a removed section out only in a full save.
+                config.Save(ConfigurationSaveMode.Full);
             }
         }
 
