@@ -40,7 +40,7 @@ namespace Lanverio.Stubs.OfficeHost
                 received = (MailItem)app.CreateItem(OlItemType.olMailItem);
                 received.To = Environment.UserName;
                 received.Subject = "Files for you";
-                received.HTMLBody = "<html><body>The files are attached.</body></html>";
+                received.HTMLBody = Html("The files are attached.");
                 foreach (string file in args)
                     received.Attachments.Add(Path.GetFullPath(file), OlAttachmentType.olByValue);
             }
@@ -64,6 +64,12 @@ namespace Lanverio.Stubs.OfficeHost
             return 0;
         }
 
+        /// <summary>A mail body in Outlook's form: the text in its own block, between the body tag's line breaks.</summary>
+        private static string Html(string text)
+        {
+            return "<html>\r\n<head></head>\r\n<body>\r\n<div>" + text + "</div>\r\n</body>\r\n</html>";
+        }
+
         private static MailWindow Current => mailWindows.LastOrDefault() ?? explorerWindow;
 
         private static bool Command(string verb, string arg)
@@ -75,7 +81,7 @@ namespace Lanverio.Stubs.OfficeHost
                 case "open": ((MailItem)explorer.Selection[1]).Display(); break;
                 case "to": window.to.Text = arg; break;
                 case "subject": window.subject.Text = arg; break;
-                case "body": window.body.Text = "<html><body>" + arg + "</body></html>"; break;
+                case "body": window.body.Text = Html(arg); break;
                 case "attach": window.Attach(arg); break;
                 case "button": window.toolbar.Controls.OfType<Button>().First(b => b.Text == arg).PerformClick(); break;
                 case "select":

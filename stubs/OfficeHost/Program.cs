@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using AddinExpress.MSO;
@@ -11,7 +12,8 @@ namespace Lanverio.Stubs.OfficeHost
 {
     internal static class Program
     {
-        private const string Usage = "Usage: OfficeHost outlook|word|excel|powerpoint <add-in dll> [--version 16.0] [files...]";
+        private const string Usage = "Usage: OfficeHost outlook|word|excel|powerpoint <add-in dll> [--version 16.0] [files...]"
+            + "\n       OfficeHost register|unregister <add-in dll>";
 
         [STAThread]
         private static int Main(string[] args)
@@ -35,6 +37,10 @@ namespace Lanverio.Stubs.OfficeHost
                 case "excel":
                 case "powerpoint":
                     return DocumentHost.Run(mode, addinPath, rest);
+                case "register":
+                    return Register(addinPath, typeof(ComRegisterFunctionAttribute));
+                case "unregister":
+                    return Register(addinPath, typeof(ComUnregisterFunctionAttribute));
             }
             Console.Error.WriteLine(Usage);
             return 1;
@@ -53,12 +59,29 @@ namespace Lanverio.Stubs.OfficeHost
             return version;
         }
 
-        /// <summary>Loads the add-in assembly from its path and creates its add-in module, as the host does.</summary>
-        public static ADXAddinModule CreateModule(string addinPath)
+        /// <summary>Loads the add-in assembly from its path and returns its add-in module's type.</summary>
+        private static Type ModuleType(string addinPath)
         {
             Assembly assembly = Assembly.LoadFrom(addinPath);
-            Type type = assembly.GetTypes().First(t => typeof(ADXAddinModule).IsAssignableFrom(t) && !t.IsAbstract);
-            return (ADXAddinModule)Activator.CreateInstance(type);
+            return assembly.GetTypes().First(t => typeof(ADXAddinModule).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        /// <summary>Creates the add-in's module, as the host does.</summary>
+        public static ADXAddinModule CreateModule(string addinPath)
+        {
+            return (ADXAddinModule)Activator.CreateInstance(ModuleType(addinPath));
+        }
+
+        /// <summary>
+        /// Does regasm's part for the installer: calls the module type's method marked with the
+        /// attribute (ComRegisterFunction or ComUnregisterFunction), with that type.
+        /// </summary>
+        private static int Register(string addinPath, Type attribute)
+        {
+            Type type = ModuleType(addinPath);
+            type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+                .First(m => m.IsDefined(attribute, false)).Invoke(null, new object[] { type });
+            return 0;
         }
 
         /// <summary>Runs an add-in handler as the host does: an exception it throws is reported, not fatal.</summary>

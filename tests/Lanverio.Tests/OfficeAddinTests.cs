@@ -13,6 +13,7 @@ using Lanverio.OfficeAddin;
 using Lanverio.OfficeAddin.Forms;
 using Lanverio.Stubs.CloudServer;
 using Lanverio.Stubs.OfficeHost;
+using Microsoft.Win32;
 using Xunit;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -43,9 +44,17 @@ namespace Lanverio.Tests
             // A first start: OK keeps the defaults, which the second opening shows.
             string settings = configure ? "click 設定\nclick 確定\nclick 設定\nshow\nset serverTextBox 127.0.0.1:" + server.Port
                 + "\nset protocolComboBox http\nset userTextBox alice\nset passwordTextBox secret\nclick 確定\n" : "";
+            string printed = RunHost(mode + " \"" + new Uri(typeof(AddinModule).Assembly.CodeBase).LocalPath + "\"",
+                "click 關閉\n" + settings + script + "\nwait 300\nquit\n");
+            Assert.Contains("== ArkEase Pro for Office" + Environment.NewLine, printed);
+            return printed;
+        }
+
+        /// <summary>Runs the stand-in host's command with these arguments, types the input and returns what it printed.</summary>
+        internal static string RunHost(string args, string input)
+        {
             // From the build folder, not the test run's shadow copies, which lack the host's other assemblies.
             string host = new Uri(typeof(DocumentHost).Assembly.CodeBase).LocalPath;
-            string args = mode + " \"" + new Uri(typeof(AddinModule).Assembly.CodeBase).LocalPath + "\"";
             bool mono = Type.GetType("Mono.Runtime") != null;
             var start = new ProcessStartInfo(mono ? "mono" : host, mono ? "\"" + host + "\" " + args : args)
             {
@@ -66,7 +75,7 @@ namespace Lanverio.Tests
                     reader.IsBackground = true;
                     reader.Start();
                 }
-                byte[] lines = new UTF8Encoding(false).GetBytes("click 關閉\n" + settings + script + "\nwait 300\nquit\n");
+                byte[] lines = new UTF8Encoding(false).GetBytes(input);
                 try
                 {
                     process.StandardInput.BaseStream.Write(lines, 0, lines.Length);
@@ -78,10 +87,38 @@ namespace Lanverio.Tests
                     process.Kill();
                 bool read = readers.All(reader => reader.Join(30000));
                 string printed = output + errors;
-                Assert.True(ended && read, printed);
-                Assert.Contains("== ArkEase Pro for Office" + Environment.NewLine, printed);
+                Assert.True(ended && read && process.ExitCode == 0, printed);
                 return printed;
             }
+        }
+
+        /// <summary>
+        /// Registers and unregisters a copy of the add-in's build folder (help pages included) as its installer
+        /// does, through the host; the installer's UserConfigPath file beside the copy names a user config. Returns the copy's
+        /// folder and that config, checking that register wrote each host app's add-in key and unregister removed it.
+        /// </summary>
+        internal static Tuple<string, string> InstallAndUninstall(Type module, params string[] apps)
+        {
+            string built = Path.GetDirectoryName(new Uri(module.Assembly.CodeBase).LocalPath);
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
+            {
+                string copy = dir + file.Substring(built.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            Assert.True(File.Exists(Path.Combine(dir, "Responsive_HTML5", "index.htm")));
+            string config = Path.GetTempFileName();
+            File.WriteAllText(Path.Combine(dir, "UserConfigPath"), config + Environment.NewLine);
+            string dll = " \"" + Path.Combine(dir, Path.GetFileName(module.Assembly.Location)) + "\"";
+            // Listed, not opened: Mono keeps an opened key after another process deletes it.
+            Func<string, bool> registered = app => (Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\" + app + @"\Addins")?.GetSubKeyNames()
+                ?? new string[0]).Contains(module.FullName, StringComparer.OrdinalIgnoreCase);
+            RunHost("register" + dll, "");
+            Assert.All(apps, app => Assert.True(registered(app), app));
+            RunHost("unregister" + dll, "");
+            Assert.All(apps, app => Assert.False(registered(app), app));
+            return Tuple.Create(dir, config);
         }
 
         static string Remote(CloudServer server, string name) => File.ReadAllText(Path.Combine(server.Root, "Docs", name));
@@ -301,31 +338,10 @@ namespace Lanverio.Tests
         [Fact]
         public void HelpPageShipsAndUnregisterCleansUp()
         {
-            string built = Path.GetDirectoryName(new Uri(typeof(AddinModule).Assembly.CodeBase).LocalPath);
-            Assert.True(File.Exists(Path.Combine(built, "Responsive_HTML5", "index.htm")));
-
-            // The installer's UserConfigPath file beside the add-in names the user config to delete.
-            string dir = Path.GetDirectoryName(AddinPath);
-            string help = Path.Combine(dir, "Responsive_HTML5", "index.htm");
-            string page = File.Exists(help) ? File.ReadAllText(help) : null;
-            string config = Path.GetTempFileName();
-            File.WriteAllText(Path.Combine(dir, "UserConfigPath"), config + Environment.NewLine);
-            Directory.CreateDirectory(Path.GetDirectoryName(help));
-            try
-            {
-                AddinModule.AddinUnregister(typeof(AddinModule));
-                Assert.False(File.Exists(config));
-                Assert.False(Directory.Exists(Path.GetDirectoryName(help)));
-            }
-            finally
-            {
-                File.Delete(Path.Combine(dir, "UserConfigPath"));
-                if (page != null)
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(help));
-                    File.WriteAllText(help, page);
-                }
-            }
+            // Unregistering deletes the user config and the help pages beside the add-in.
+            var installed = InstallAndUninstall(typeof(AddinModule), "Word", "Excel", "PowerPoint");
+            Assert.False(File.Exists(installed.Item2));
+            Assert.False(Directory.Exists(Path.Combine(installed.Item1, "Responsive_HTML5")));
         }
     }
 }

@@ -152,7 +152,7 @@ namespace Lanverio.Tests
                 Assert.Contains("檢視附件狀態後才可關閉視窗。", output);
                 string mail = Sent(output, "Report");
                 Assert.Contains("Attachments: small.txt, large.bin.html", mail);
-                Assert.Matches("Hello<div>1 個附件已成功上傳。</div><table .*\n<tr><th>.*\n<tr><td><a href='" + Regex.Escape(server.Url) + ".*'>large.bin</a><td>1 MB<td>連結密碼並未", mail);
+                Assert.Matches("Hello</div>\\s*<div>1 個附件已成功上傳。</div><table .*\n<tr><th>.*\n<tr><td><a href='" + Regex.Escape(server.Url) + ".*'>large.bin</a><td>1 MB<td>連結密碼並未", mail);
                 Assert.DoesNotContain("abcd1234", mail);
                 string passwords = Sent(output, "Report(2)");
                 Assert.Contains("To: bob@example.com", passwords);
@@ -170,9 +170,12 @@ namespace Lanverio.Tests
             {
                 Configure(server);
                 Settings.IsAlwaysAttach = true;
-                string output = Host("new\nto carol@example.com\nsubject Cloud\nbutton 附件上傳\ntype " + Local("tiny.txt", 3) + "\nclick Open\nclick 關閉\n"
+                Settings.LinkLocationIndex = 1;
+                string output = Host("new\nto carol@example.com\nsubject Cloud\nbody First line<br>Second line\nbutton 附件上傳\ntype " + Local("tiny.txt", 3) + "\nclick Open\nclick 關閉\n"
                     + "button 從雲端附加\nexpand /Docs/\ncheck /Docs/a.txt\nclick OK\nclick 關閉\nsend");
                 Assert.Contains("Attachments: tiny.txt.html, a.txt.html", Sent(output, "Cloud"));
+                // The links' table goes at the top of the body.
+                Assert.Matches("<body>\\s*<div>2 個附件已成功上傳。</div><table (?s:.*)</table><div>First line<br>Second line</div>", Sent(output, "Cloud"));
                 Assert.True(File.Exists(Path.Combine(server.Root, "ArkEase Pro for Outlook", "tiny.txt")));
                 Assert.NotNull(((HBShareDetail)new HBShareAPI("alice", "secret", server.Url, null).GetShares("/Docs/a.txt", 3).Data).Id);
             }
@@ -204,7 +207,6 @@ namespace Lanverio.Tests
         [InlineData(0, "<html><body>Hi<div><div style='border:none;'>quoted</div></div></body></html>", "Hi", "<div><div style='border:none;'>")]
         [InlineData(0, "<html><body>Hi<div id=\"#OUTLOOK-ADDIN-ATTACHMENTS\">sig</div></body></html>", "Hi", "<div id=\"#OUTLOOK-ADDIN-ATTACHMENTS\">")]
         [InlineData(0, "<html><body>Hi</body></html>", "Hi", "</body>")]
-        [InlineData(1, "<html><body lang=EN>\r\n<div>Hi</div></body></html>", "<body lang=EN>\r\n", "<div>Hi")]
         [InlineData(2, "<html><body>Hi</body></html>", "Hi", "</body>")]
         public void SendPlacesTheLinkTableAtTheChosenPlace(int location, string body, string before, string after)
         {
@@ -368,22 +370,9 @@ namespace Lanverio.Tests
             CultureFollowsRegistry(@"Software\Lanverio\ArkEase Pro for Outlook", module.GetUICulture);
 
             // Unregistering removes the host's add-in key, the user config named by UserConfigPath and the help pages.
-            // The help pages are copied beside the add-in; the test runner runs a shadow copy of it.
-            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(new Uri(typeof(AddinModule).Assembly.CodeBase).LocalPath), "Responsive_HTML5", "index.htm")));
-            string dir = Path.GetDirectoryName(typeof(AddinModule).Assembly.Location);
-            string help = Path.Combine(dir, "Responsive_HTML5", "index.htm");
-            Directory.CreateDirectory(Path.GetDirectoryName(help));
-            File.WriteAllText(help, "help");
-            string config = Local("user.config", 1);
-            File.WriteAllText(Path.Combine(dir, "UserConfigPath"), config + Environment.NewLine);
-            const string addinKey = @"Software\Microsoft\Office\Outlook\Addins\Lanverio.OutlookAddin.AddinModule";
-            AddinModule.AddinRegister(typeof(AddinModule));
-            Assert.Equal("ArkEase Pro for Outlook", Registry.CurrentUser.OpenSubKey(addinKey).GetValue("FriendlyName"));
-            AddinModule.AddinUnregister(typeof(AddinModule));
-            File.Delete(Path.Combine(dir, "UserConfigPath"));
-            Assert.Null(Registry.CurrentUser.OpenSubKey(addinKey));
-            Assert.False(File.Exists(config));
-            Assert.False(Directory.Exists(Path.GetDirectoryName(help)));
+            var installed = OfficeAddinTests.InstallAndUninstall(typeof(AddinModule), "Outlook");
+            Assert.False(File.Exists(installed.Item2));
+            Assert.False(Directory.Exists(Path.Combine(installed.Item1, "Responsive_HTML5")));
         }
     }
 }
