@@ -94,10 +94,11 @@ namespace Lanverio.Tests
 
         /// <summary>
         /// Registers and unregisters a copy of the add-in's build folder (help pages included) as its installer
-        /// does, through the host; the installer's UserConfigPath file beside the copy names a user config. Returns the copy's
-        /// folder and that config, checking that register wrote each host app's add-in key and unregister removed it.
+        /// does, through the host; the installer's UserConfigPath file beside the copy names a user config.
+        /// Register writes each host app's add-in key under the add-in's name; unregister removes them, that
+        /// user config and the help pages.
         /// </summary>
-        internal static Tuple<string, string> InstallAndUninstall(Type module, params string[] apps)
+        internal static void InstallAndUninstall(Type module, string name, params string[] apps)
         {
             string built = Path.GetDirectoryName(new Uri(module.Assembly.CodeBase).LocalPath);
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -111,14 +112,16 @@ namespace Lanverio.Tests
             string config = Path.GetTempFileName();
             File.WriteAllText(Path.Combine(dir, "UserConfigPath"), config + Environment.NewLine);
             string dll = " \"" + Path.Combine(dir, Path.GetFileName(module.Assembly.Location)) + "\"";
-            // Listed, not opened: Mono keeps an opened key after another process deletes it.
-            Func<string, bool> registered = app => (Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\" + app + @"\Addins")?.GetSubKeyNames()
-                ?? new string[0]).Contains(module.FullName, StringComparer.OrdinalIgnoreCase);
+            Func<string, string> key = app => @"Software\Microsoft\Office\" + app + @"\Addins";
             RunHost("register" + dll, "");
-            Assert.All(apps, app => Assert.True(registered(app), app));
+            foreach (string app in apps)
+                using (RegistryKey added = Registry.CurrentUser.OpenSubKey(key(app) + @"\" + module.FullName))
+                    Assert.Equal(name, added?.GetValue("FriendlyName"));
             RunHost("unregister" + dll, "");
-            Assert.All(apps, app => Assert.False(registered(app), app));
-            return Tuple.Create(dir, config);
+            // Listed, not opened: Mono keeps an opened key after another process deletes it.
+            Assert.All(apps, app => Assert.DoesNotContain(module.FullName, Registry.CurrentUser.OpenSubKey(key(app)).GetSubKeyNames(), StringComparer.OrdinalIgnoreCase));
+            Assert.False(File.Exists(config));
+            Assert.False(Directory.Exists(Path.Combine(dir, "Responsive_HTML5")));
         }
 
         static string Remote(CloudServer server, string name) => File.ReadAllText(Path.Combine(server.Root, "Docs", name));
@@ -339,9 +342,7 @@ namespace Lanverio.Tests
         public void HelpPageShipsAndUnregisterCleansUp()
         {
             // Unregistering deletes the user config and the help pages beside the add-in.
-            var installed = InstallAndUninstall(typeof(AddinModule), "Word", "Excel", "PowerPoint");
-            Assert.False(File.Exists(installed.Item2));
-            Assert.False(Directory.Exists(Path.Combine(installed.Item1, "Responsive_HTML5")));
+            InstallAndUninstall(typeof(AddinModule), "ArkEase Pro for Office", "Word", "Excel", "PowerPoint");
         }
     }
 }

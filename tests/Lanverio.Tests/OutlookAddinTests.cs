@@ -370,9 +370,7 @@ namespace Lanverio.Tests
             CultureFollowsRegistry(@"Software\Lanverio\ArkEase Pro for Outlook", module.GetUICulture);
 
             // Unregistering removes the host's add-in key, the user config named by UserConfigPath and the help pages.
-            var installed = OfficeAddinTests.InstallAndUninstall(typeof(AddinModule), "Outlook");
-            Assert.False(File.Exists(installed.Item2));
-            Assert.False(Directory.Exists(Path.Combine(installed.Item1, "Responsive_HTML5")));
+            OfficeAddinTests.InstallAndUninstall(typeof(AddinModule), "ArkEase Pro for Outlook", "Outlook");
         }
     }
 }
