@@ -93,8 +93,8 @@ namespace Lanverio.OfficeAddin.Forms
       this.button3.Click += new System.EventHandler(this.button3_Click);
       this.button4.Click += new System.EventHandler(this.button4_Click);
       this.textBox2.Validating += new CancelEventHandler(Validation.passwordTextBox_Validating);
-      // Mono validates every box, disabled ones too, as the form closes: an empty password box must
-      // not keep the dialog open.
+      // On Windows a modal dialog closes without validating its boxes; Mono validates every box,
+      // disabled ones too, and an empty password box would keep the dialog open.
       this.FormClosing += (s, e) => e.Cancel = false;
       this.textBox3.Validating += new CancelEventHandler(maxInt_Validating);
       // Both KeyPress handlers run, in the order they were added.
