@@ -90,7 +90,7 @@ namespace Lanverio.LibCloud
                     // The offset is folded into UTC before formatting, so 10:00 at +02:00 is sent
                     // as 08:00 followed by a literal Z. The same format is used for every
                     // expiration date this class sends.
-                    json.AppendLine("\"expirationDate\":\"" + expireDate.Value.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ") + "\"");
+                    json.AppendLine("\"expirationDate\":\"" + expireDate.Value.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture) + "\"");
                 }
 
                 json.AppendLine("}");
@@ -123,9 +123,8 @@ namespace Lanverio.LibCloud
                         }
                         else
                         {
-                            // With no errorType node the message is raised as a plain Exception.
-                            // An errorType not listed below leaves Data unset and the method
-                            // returns normally.
+                            // With no errorType node, or one not listed below, the message is
+                            // raised as a plain Exception.
                             if (errorTypeNode != null)
                             {
                                 string xmlErrorType = errorTypeNode.InnerXml;
@@ -149,6 +148,10 @@ namespace Lanverio.LibCloud
                                     // expiration-date error falls through to return an empty
                                     // response.
                                     ParseExpirationDateException(xmlMsg);
+                                }
+                                else
+                                {
+                                    throw new Exception(xmlMsg);
                                 }
                             }
                             else
@@ -254,7 +257,7 @@ namespace Lanverio.LibCloud
             }
             else
             {
-                request.expirationDate = expireDate.Value.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                request.expirationDate = expireDate.Value.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
             }
 
             request.downloadNumber = downloadNumber;
@@ -641,7 +644,7 @@ namespace Lanverio.LibCloud
                 return UpdateShare(shareItem, ShareProp.ExpireDate, null);
             }
 
-            return UpdateShare(shareItem, ShareProp.ExpireDate, expireDate.Value.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+            return UpdateShare(shareItem, ShareProp.ExpireDate, expireDate.Value.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
         }
         #endregion
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Lanverio.LibCloud;
 using Lanverio.Stubs.CloudServer;
 using Xunit;
@@ -169,12 +171,15 @@ namespace Lanverio.Tests
             }
             finally { limited.Stop(); }
 
-            var closed = StartServer("--version", "2.5.0", "--global-share", "off");
-            try
+            foreach (var options in new[] { new[] { "--version", "2.5.0" }, new string[0] })
             {
-                Assert.Throws<Exception>(() => Shares(closed).CreateMultiShare("/report.txt", 999, 0, null));
+                var closed = StartServer(options.Concat(new[] { "--global-share", "off" }).ToArray());
+                try
+                {
+                    Assert.Throws<Exception>(() => Shares(closed).CreateMultiShare("/report.txt", 999, 0, null));
+                }
+                finally { closed.Stop(); }
             }
-            finally { closed.Stop(); }
         }
 
         [Fact]
@@ -194,6 +199,16 @@ namespace Lanverio.Tests
                     var far = Assert.Throws<ExpireDateException>(() => api.CreateMultiShare("/report.txt", 999, 0, DateTimeOffset.Now.AddDays(30)));
                     Assert.Equal(400, far.Data["errorCode"]);
                     Assert.Equal(7, far.Data["maxDays"]);
+
+                    // Under a culture with another calendar the dates still go out in the server's form.
+                    CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+                    try
+                    {
+                        var link = (HBShare)api.CreateMultiShare("/report.txt", 999, 0, DateTimeOffset.Now.AddDays(2)).Data;
+                        api.UpdateExpireDate(link, DateTimeOffset.Now.AddDays(3));
+                    }
+                    finally { Thread.CurrentThread.CurrentCulture = culture; }
                 }
                 finally { server.Stop(); }
             }
