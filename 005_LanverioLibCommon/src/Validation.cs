@@ -58,8 +58,7 @@ namespace Lanverio.LibCommon {
                 passwordErrorProvider.SetError(txt, TextResource.OnlyAlphanumeric);
                 return;
             }
-            // Only a lower bound of 4 is enforced; longer text is accepted.
-            if (txt.Text.Length < 4) {
+            if (txt.Text.Length < 4 || txt.Text.Length > 8) {
                 e.Cancel = true;
                 passwordErrorProvider.SetError(txt, TextResource.Need4to8Char);
                 return;

@@ -40,7 +40,7 @@ namespace Lanverio.Tests
             Assert.True(Refused(password, "ab-12345"));
             Assert.True(Refused(password, "abc"));
             Assert.False(Refused(password, "abcd"));
-            Assert.False(Refused(password, "abcdefghij12"));
+            Assert.True(Refused(password, "abcdefghij12"));
             string generated = Util.GetRandomPasswordString(8);
             Assert.Equal(8, generated.Length);
             Assert.False(Refused(password, generated));
