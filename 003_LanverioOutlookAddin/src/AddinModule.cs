@@ -472,7 +472,7 @@ namespace Lanverio.OutlookAddin
             {
                 // The help pages live beside the add-in assembly. If help.zip is present, it is
                 // unpacked into that folder on every call before index.htm is opened.
-                string outputDir = Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
+                string outputDir = Path.GetDirectoryName(typeof(AddinModule).Assembly.Location);
 
                 var htmlLocation = Path.Combine(outputDir, @"Responsive_HTML5\index.htm");
 
@@ -664,7 +664,7 @@ namespace Lanverio.OutlookAddin
             CultureInfo ci = new CultureInfo(string.Empty);
             try
             {
-                RegistryKey cultureInfo = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Lanverio\ArkEase Pro for Outlook");
+                using RegistryKey cultureInfo = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Lanverio\ArkEase Pro for Outlook");
                 if ((int)cultureInfo.GetValue("zh-CN", 0) == 1)
                 {
                     ci = new CultureInfo(@"zh-CN");

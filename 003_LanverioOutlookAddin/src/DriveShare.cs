@@ -75,11 +75,15 @@ namespace Lanverio.OutlookAddin
                 // instance creates.
                 downloadPassword = Util.GetRandomPasswordString(8);
             }
+            isSendPassword = s.IsSendPassword;
 
             now = DateTimeOffset.Now; 
             // Expiry is the end of today in local time plus MaxExpirationDay days, e.g. 0 days
-            // gives 23:59:59 today.
-            expirationDate = new DateTimeOffset(now.Year, now.Month, now.Day, 23, 59, 59, now.Offset).AddDays(s.MaxExpirationDay);
+            // gives 23:59:59 today; none while expiry is unlimited.
+            if (!s.IsUnlimitExpiration)
+            {
+                expirationDate = new DateTimeOffset(now.Year, now.Month, now.Day, 23, 59, 59, now.Offset).AddDays(s.MaxExpirationDay);
+            }
             if (!s.IsUnlimitDownload)
             {
                 maxDownload = s.MaxDownloadNumber;
@@ -144,8 +148,6 @@ namespace Lanverio.OutlookAddin
                 qDownloadCount = s.MaxDownloadNumber;
             }
 
-            // share stays null if the response data is not an HBShare, and GetTableRow would then
-            // throw on share.Url.
             HBResponse response = CreateMultiShare(remoteFilePath, 999, logType, qExpirationDate, qPassword, 1, qDownloadCount);
             share = response.Data as HBShare;
         }

@@ -329,8 +329,11 @@ namespace Lanverio.OutlookAddin
                     {
                         Microsoft.Office.Interop.Outlook._MailItem newItem = (Microsoft.Office.Interop.Outlook._MailItem)AddinModule.CurrentInstance.OutlookApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
                         newItem.BodyFormat = Microsoft.Office.Interop.Outlook.OlBodyFormat.olFormatHTML;
-                        // Single quotes are removed from display names in the To line.
-                        newItem.To = item.To.Replace("'", ""); 
+                        // The password goes to every recipient of the mail; single quotes are
+                        // removed from display names in the recipient lines.
+                        newItem.To = item.To?.Replace("'", "");
+                        newItem.CC = item.CC?.Replace("'", "");
+                        newItem.BCC = item.BCC?.Replace("'", "");
                         newItem.Subject = String.Format("{0}({1})", item.Subject, 2);
 
                         Regex bodyRegex2 = new Regex("<body[^<]+");

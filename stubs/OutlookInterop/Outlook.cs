@@ -188,6 +188,8 @@ namespace Microsoft.Office.Interop.Outlook
     public interface _MailItem
     {
         string To { get; set; }
+        string CC { get; set; }
+        string BCC { get; set; }
         string Subject { get; set; }
         string HTMLBody { get; set; }
         OlBodyFormat BodyFormat { get; set; }
@@ -208,6 +210,8 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         public string To { get; set; } = string.Empty;
+        public string CC { get; set; } = string.Empty;
+        public string BCC { get; set; } = string.Empty;
         public string Subject { get; set; } = string.Empty;
         public string HTMLBody { get; set; } = "<html>\r\n<head></head>\r\n<body>\r\n</body>\r\n</html>";
         public OlBodyFormat BodyFormat { get; set; } = OlBodyFormat.olFormatHTML;

@@ -270,6 +270,18 @@ namespace Lanverio.Tests
                         Assert.Contains("<td>a.txt<td>3 B<td>pw12<td>", sent[0].HTMLBody);
                     }
                 }
+
+                // A mail whose recipients are all in CC and BCC sends them the password mail.
+                var copied = (MailItem)app.CreateItem(OlItemType.olMailItem);
+                copied.CC = "'Carol' <carol@example.com>";
+                copied.BCC = "dave@example.com";
+                LinkAttachment(copied, "/Docs/a.txt", new MetaAttachment("a") { Password = "pw12", IsSendPassword = false });
+                events.ConnectTo(copied, true);
+                sent.Clear();
+                using (Answer(new Dictionary<string, DialogResult> { { "SendPasswordDialog", DialogResult.Yes } }, seen))
+                    events.ProcessSend(new ADXCancelEventArgs());
+                Assert.Equal("Carol <carol@example.com>", Assert.Single(sent).CC);
+                Assert.Equal("dave@example.com", sent[0].BCC);
             }
             finally { server.Stop(); }
         }
@@ -298,6 +310,12 @@ namespace Lanverio.Tests
                 File.Move(changed, changed.Replace(".html", ".HTML"));
                 Assert.False(DriveShare.IsLink(mail.Attachments.Add(changed.Replace(".html", ".HTML"), OlAttachmentType.olByValue), ref row));
                 Assert.Equal("", row);
+
+                // A link made from the settings alone: no expiry while it is unlimited, and the password shown as set.
+                Settings.IsDownloadPassword = true;
+                var share = new DriveShare();
+                share.CreateShareLink("/Docs/a.txt", new HBFileInfo { Name = "a.txt", Length = 3 }, 1);
+                Assert.Matches("<td data-password='(\\w{8})' data-send='True'>\\1<td>\"Unlimited\"<td>", share.GetTableRow());
             }
             finally { server.Stop(); }
         }
@@ -350,6 +368,19 @@ namespace Lanverio.Tests
                         newFolder.PerformClick();
                     }
                     Assert.True(Directory.Exists(Path.Combine(server.Root, "Docs", "新資料夾 (2)")));
+                }
+
+                // With no folder listed (the server is gone), OK warns and the dialog stays open.
+                server.Stop();
+                var seen = new List<string>();
+                using (Answer(new Dictionary<string, DialogResult>(), seen))
+                using (var form = new FolderBrowserForm())
+                {
+                    form.Show();
+                    seen.Clear();
+                    ((Button)form.Controls.Find("button1", true)[0]).PerformClick();
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                    Assert.Contains("MessageBoxForm", seen);
                 }
             }
             finally { server.Stop(); }

@@ -314,12 +314,12 @@ namespace Lanverio.OutlookAddin.Forms
 		//檢查現在選取的資料有否權限
 		private bool isSelectedFolderReadOnly()
 		{
-			// Requires a selection. Nodes without a NodeTag or file info count as writable.
-			// Otherwise the permissions must contain "CK".
-			NodeTag tag = treeView1.SelectedNode.Tag as NodeTag;
+			// No selection counts as read-only: there is no folder to write to. Nodes without a
+			// NodeTag or file info count as writable. Otherwise the permissions must contain "CK".
+			NodeTag tag = treeView1.SelectedNode?.Tag as NodeTag;
 			HBFileInfo fileInfo = (tag == null ? null : tag.FileInfo);
 
-			return (fileInfo != null && !fileInfo.OcPermissions.Contains("CK"));
+			return treeView1.SelectedNode == null || (fileInfo != null && !fileInfo.OcPermissions.Contains("CK"));
 		}
 
 		protected override void Dispose(bool disposing)
