@@ -266,6 +266,11 @@ namespace Lanverio.OfficeAddin
                             else
                             {
                                 fileName += fileInfo.Extension;
+                                // A local binary .ppt keeps its format along with its extension.
+                                if (fileInfo.Extension.Equals(".ppt", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    saveFormat = (int)PowerPoint.PpSaveAsFileType.ppSaveAsPresentation;
+                                }
                             }
 
                             CheckFileName(fileName);
@@ -474,7 +479,7 @@ namespace Lanverio.OfficeAddin
         {
             try
             {
-                string path = Path.GetDirectoryName(Assembly.GetCallingAssembly().Location);
+                string path = Path.GetDirectoryName(typeof(AddinModule).Assembly.Location);
                 string htmlPath = Path.Combine(path, "Responsive_HTML5\\index.htm");
 
                 string resourcePath = Path.Combine(path, "help.zip");
@@ -785,7 +790,7 @@ namespace Lanverio.OfficeAddin
             CultureInfo uiCulture = new CultureInfo(string.Empty);
             try
             {
-                var key = Registry.CurrentUser.OpenSubKey(@"Software\Lanverio\ArkEase Pro for Office");
+                using var key = Registry.CurrentUser.OpenSubKey(@"Software\Lanverio\ArkEase Pro for Office");
                 if ((int)key.GetValue("zh-CN", 0) == 1)
                 {
                     uiCulture = new CultureInfo("zh-CN");

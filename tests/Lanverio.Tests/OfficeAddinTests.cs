@@ -287,7 +287,7 @@ namespace Lanverio.Tests
             finally { server.Stop(); }
         }
 
-        static void WithShareDialog(string[] options, Action<ShareFileForm> check)
+        static void WithShareDialog(string[] options, Action<ShareFileForm, CloudServer> check)
         {
             var server = Server(options);
             try
@@ -297,7 +297,7 @@ namespace Lanverio.Tests
                 using (var form = new ShareFileForm("/report.txt"))
                 {
                     form.Show();
-                    check(form);
+                    check(form, server);
                 }
             }
             finally { server.Stop(); }
@@ -311,7 +311,7 @@ namespace Lanverio.Tests
             foreach (string version in new[] { "2.5.0", "2.4.0" })
             {
                 bool locks = version == "2.5.0";
-                WithShareDialog(new[] { "--version", version }.Concat(locks ? policy : new string[0]).ToArray(), form =>
+                WithShareDialog(new[] { "--version", version }.Concat(locks ? policy : new string[0]).ToArray(), (form, _) =>
                 {
                     Until(() => Field<CheckBox>(form, "checkBox1").Enabled, "loaded " + version);
                     Field<CheckBox>(form, "checkBox1").Checked = true;
@@ -335,7 +335,35 @@ namespace Lanverio.Tests
                 });
             }
             // Without the right to share, the dialog says so and closes.
-            WithShareDialog(new[] { "--version", "2.5.0", "--global-share", "off" }, form => Until(() => form.IsDisposed, "closed"));
+            WithShareDialog(new[] { "--version", "2.5.0", "--global-share", "off" }, (form, _) => Until(() => form.IsDisposed, "closed"));
+
+            // Without a policy, a refused limit or a failed password change leaves the link's limit and password on.
+            WithShareDialog(new[] { "--version", "2.5.0" }, (form, server) =>
+            {
+                Until(() => Field<CheckBox>(form, "checkBox1").Enabled, "loaded");
+                Field<CheckBox>(form, "checkBox1").Checked = true;
+                Until(() => Field<CheckBox>(form, "checkBox4").Enabled, "created");
+                var limit = Field<TextBox>(form, "textBox3");
+                Field<CheckBox>(form, "checkBox4").Checked = true;
+                Until(() => limit.Text == "999", "limited");
+                Field<Button>(form, "button4").PerformClick();
+                limit.Text = "0";
+                Field<Button>(form, "button4").PerformClick();
+                Until(() => limit.Text == "999", "refused");
+                Assert.True(Field<CheckBox>(form, "checkBox4").Checked);
+
+                Field<CheckBox>(form, "checkBox3").Checked = true;
+                Until(() => Field<TextBox>(form, "textBox2").Enabled && Field<CheckBox>(form, "checkBox3").Enabled, "password");
+                server.Stop();
+                var status = Field<ToolStripStatusLabel>(form, "toolStripStatusLabel1");
+                status.Text = "";
+                Field<Button>(form, "button3").PerformClick();
+                Field<TextBox>(form, "textBox2").Text = "abcd1234";
+                Field<Button>(form, "button3").PerformClick();
+                Until(() => status.Text == Lanverio.LibCommon.TextResource.ReadyMessage, "failed");
+                Assert.True(Field<CheckBox>(form, "checkBox3").Checked);
+                Assert.True(Field<TextBox>(form, "textBox2").Enabled);
+            });
         }
 
         [Fact]

@@ -602,9 +602,9 @@ namespace Lanverio.OfficeAddin.Forms
       {
         string message = ex.Message;
         int max;
-        // The server's maximum arrives in the exception's Data under "maxDownload". It is
-        // remembered so a later enable starts from it.
-        if (int.TryParse(ex.Data["maxDownload"].ToString(), out max))
+        // The server's maximum arrives in the exception's Data under "maxDownload", null when the
+        // server has none. It is remembered so a later enable starts from it.
+        if (int.TryParse(ex.Data["maxDownload"]?.ToString(), out max))
         {
           message = String.Format(TextResource.MaxDownloadErrorMessage, max);
           maxDownload = max;
@@ -654,8 +654,9 @@ namespace Lanverio.OfficeAddin.Forms
         else
         {
           // On failure the checkbox is put back to match the server. A failed removal (number
-          // null) leaves it ticked, and a failed set leaves it unticked. This is skipped when
-          // policy requires a limit, since that box is locked.
+          // null) leaves it ticked, and a failed set leaves it ticked only while an earlier limit
+          // (downloadNumber) stands. This is skipped when policy requires a limit, since that box
+          // is locked.
           if (!requireNumber)
           {
             if (number == null)
@@ -668,7 +669,7 @@ namespace Lanverio.OfficeAddin.Forms
             else
             {
               checkBox4.CheckedChanged -= checkBox4_CheckedChanged;
-              checkBox4.Checked = false;
+              checkBox4.Checked = downloadNumber != null;
               checkBox4.CheckedChanged += checkBox4_CheckedChanged;
               textBox3.Enabled = button4.Enabled = false;
             }
@@ -779,7 +780,8 @@ namespace Lanverio.OfficeAddin.Forms
         else
         {
           // On failure the checkbox is reverted to the server state, unless policy requires a
-          // password and the box is locked.
+          // password and the box is locked. The password box is enabled only while the share
+          // has a password, so a failed change of that password leaves it ticked.
           if (!requirePassword)
           {
             if (password == null)
@@ -793,10 +795,10 @@ namespace Lanverio.OfficeAddin.Forms
             else
             {
               checkBox3.CheckedChanged -= new System.EventHandler(this.checkBox3_CheckedChanged);
-              checkBox3.Checked = false;
+              checkBox3.Checked = textBox2.Enabled;
               checkBox3.CheckedChanged += new System.EventHandler(this.checkBox3_CheckedChanged);
-              textBox2.Enabled = button3.Enabled = false;
-              checkBox5.Enabled = false;
+              button3.Enabled = textBox2.Enabled;
+              checkBox5.Enabled = textBox2.Enabled;
             }
           }
         }
