@@ -28,7 +28,7 @@ namespace Lanverio.OutlookAddin
     public partial class AddinModule : ADXAddinModule
     {
         public static string BEFORE_SIGNATURE_MARK = "<div id=\"#OUTLOOK-ADDIN-ATTACHMENTS\">";
-        public static int WELCOME_MESSGAE = 1025;
+        public static int WELCOME_MESSAGE = 1025;
 
         private OutlookItemEventsClass1 outlookItemEvents1;
 
@@ -968,7 +968,7 @@ namespace Lanverio.OutlookAddin
 
         /// <summary>
         /// Runs on a worker thread. It polls until the Outlook window is visible, then waits one
-        /// more second. SendMessage brings WELCOME_MESSGAE back to the add-in's own thread through
+        /// more second. SendMessage brings WELCOME_MESSAGE back to the add-in's own thread through
         /// OnSendMessage, so the welcome form is created on the UI thread and not on this one.
         /// </summary>
         private void ShowWelcomeWindow(object hWnd)
@@ -980,15 +980,15 @@ namespace Lanverio.OutlookAddin
                 isVisible = LibCommon.Util.IsWindowVisible(handle);
             }
             Thread.Sleep(1000);
-            SendMessage(WELCOME_MESSGAE, IntPtr.Zero, IntPtr.Zero);
+            SendMessage(WELCOME_MESSAGE, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>
-        /// Only WELCOME_MESSGAE is handled. Any other message id is ignored.
+        /// Only WELCOME_MESSAGE is handled. Any other message id is ignored.
         /// </summary>
         private void AddinModule_OnSendMessage(object sender, ADXSendMessageEventArgs e)
         {
-            if (e.Message == AddinModule.WELCOME_MESSGAE)
+            if (e.Message == AddinModule.WELCOME_MESSAGE)
             {
                 // show welcome form
                 Form form = new WelcomeForm();

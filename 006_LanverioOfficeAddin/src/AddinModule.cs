@@ -32,7 +32,7 @@ namespace Lanverio.OfficeAddin
     public partial class AddinModule : ADXAddinModule
     {
 
-        public static int WELCOME_MESSGAE = 1025;
+        public static int WELCOME_MESSAGE = 1025;
 
         /// <summary>
         /// This flag stops a workbook from being uploaded twice when workbook.Save() is called from
@@ -1101,13 +1101,13 @@ namespace Lanverio.OfficeAddin
             {
                 // The welcome form is not shown inline. It is posted as a message and shown later
                 // from AddinModule_OnSendMessage, after startup has finished.
-                SendMessage(AddinModule.WELCOME_MESSGAE, IntPtr.Zero, IntPtr.Zero);
+                SendMessage(AddinModule.WELCOME_MESSAGE, IntPtr.Zero, IntPtr.Zero);
             }
         }
 
         private void AddinModule_OnSendMessage(object sender, ADXSendMessageEventArgs e)
         {
-            if (e.Message == AddinModule.WELCOME_MESSGAE)
+            if (e.Message == AddinModule.WELCOME_MESSAGE)
             {
                 var form = new WelcomeForm();
                 form.StartPosition = FormStartPosition.CenterScreen;
@@ -1268,12 +1268,12 @@ namespace Lanverio.OfficeAddin
             // The installer leaves a file named UserConfigPath next to the DLL. Its first line
             // holds the path of the user config, and that file is deleted on unregister.
             var dllFolder = Path.GetDirectoryName(typeof(AddinModule).Assembly.Location);
-            var uesrConfigFile = Path.Combine(dllFolder, "UserConfigPath");
+            var userConfigFile = Path.Combine(dllFolder, "UserConfigPath");
 
-            if (File.Exists(uesrConfigFile))
+            if (File.Exists(userConfigFile))
             {
                 string configPath;
-                using (StreamReader reader = new StreamReader(uesrConfigFile))
+                using (StreamReader reader = new StreamReader(userConfigFile))
                 {
                     configPath = reader.ReadLine();
                 }
@@ -1284,10 +1284,10 @@ namespace Lanverio.OfficeAddin
                 }
             }
 
-            var azureDll = Path.Combine(dllFolder, "Responsive_HTML5");
-            if (Directory.Exists(azureDll))
+            var helpFolder = Path.Combine(dllFolder, "Responsive_HTML5");
+            if (Directory.Exists(helpFolder))
             {
-                Directory.Delete(azureDll, true);
+                Directory.Delete(helpFolder, true);
             }
         }
     }

@@ -251,12 +251,12 @@ namespace Lanverio.OutlookAddin.Forms
 					(drive as HBWebDAVAPI).CreateDir(fullPath);
 
 					//檢查新增情況
-					HBFileInfo folderInfo2 = (drive as HBWebDAVAPI).GetFolderInfo(fullPath).Data as HBFileInfo;
+					HBFileInfo newFolderInfo = (drive as HBWebDAVAPI).GetFolderInfo(fullPath).Data as HBFileInfo;
 					TreeNode tempNode = new TreeNode(newfolderName);
-					tempNode.Name = folderInfo2.FullPath;
-					tempNode.Tag = new NodeTag(folderInfo2, false);
-					String tooltipText = String.Format("{0}: {1}\n", Lanverio.LibCommon.TextResource.Size, Lanverio.LibCommon.Util.GetFileSizeString(folderInfo2.Length));
-					tooltipText += String.Format("{0}: {1}\n", Lanverio.LibCommon.TextResource.Modified, folderInfo2.LastModified);
+					tempNode.Name = newFolderInfo.FullPath;
+					tempNode.Tag = new NodeTag(newFolderInfo, false);
+					String tooltipText = String.Format("{0}: {1}\n", Lanverio.LibCommon.TextResource.Size, Lanverio.LibCommon.Util.GetFileSizeString(newFolderInfo.Length));
+					tooltipText += String.Format("{0}: {1}\n", Lanverio.LibCommon.TextResource.Modified, newFolderInfo.LastModified);
 					tempNode.ToolTipText = tooltipText;
 					tempNode.ImageIndex = 1;
 					tempNode.SelectedImageIndex = 1;

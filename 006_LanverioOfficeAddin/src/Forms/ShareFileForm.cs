@@ -110,18 +110,18 @@ namespace Lanverio.OfficeAddin.Forms
 
     private void maxInt_Validating(object sender, CancelEventArgs e)
     {
-      TextBox d_txtbox = (TextBox)sender;
+      TextBox textBox = (TextBox)sender;
       int value;
       // Values above maxValue and negative values are rejected. Empty or non-numeric text leaves
       // value at 0 and is not rejected here.
-      if ((int.TryParse(d_txtbox.Text.Trim(), out value) && value > maxValue) || value < 0)
+      if ((int.TryParse(textBox.Text.Trim(), out value) && value > maxValue) || value < 0)
       {
         e.Cancel = true;
-        maxValueErrorProvider.SetError(d_txtbox, String.Format(TextResource.MaxIntegerErrorMessage, maxValue));
+        maxValueErrorProvider.SetError(textBox, String.Format(TextResource.MaxIntegerErrorMessage, maxValue));
       }
       else
       {
-        maxValueErrorProvider.SetError(d_txtbox, String.Empty);
+        maxValueErrorProvider.SetError(textBox, String.Empty);
       }
     }
 
