@@ -3,7 +3,6 @@ using Lanverio.ArkEaseFileSystem;
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 
 namespace Lanverio.NetworkDrive {
 
@@ -64,7 +63,7 @@ namespace Lanverio.NetworkDrive {
                 // point.
                 mountPoint = char.IsLetter(c) ? c + ":\\" : mountPoint;
                 Console.WriteLine($"mountPoint = {mountPoint}, threadCount = {threadCount}");
-                Dokan.Mount(new ArkEaseFileSystem.ArkEaseFileSystem(username, password, host, (IWebProxy)null, false), mountPoint, DokanOptions.DebugMode, threadCount, null);
+                Dokan.Mount(new ArkEaseFileSystem.ArkEaseFileSystem(username, password, host, null, false), mountPoint, DokanOptions.DebugMode, threadCount, null);
 
                 Console.WriteLine("Success");
             }

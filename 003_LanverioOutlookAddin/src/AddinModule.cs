@@ -260,10 +260,10 @@ namespace Lanverio.OutlookAddin
                     if (item is MailItem)
                     {
                         MailItem mailItem = (MailItem)item;
-                        ((_MailItem)mailItem).Display();
+                        mailItem.Display();
 
-                        attachments = ((_MailItem)mailItem).Attachments;
-                        inspector = ((_MailItem)mailItem).GetInspector;
+                        attachments = mailItem.Attachments;
+                        inspector = mailItem.GetInspector;
                     }
 
                     var fileNames = form.FileNames;
@@ -350,10 +350,10 @@ namespace Lanverio.OutlookAddin
                     if (item is MailItem)
                     {
                         MailItem mailItem = (MailItem)item;
-                        ((_MailItem)mailItem).Display();
+                        mailItem.Display();
 
-                        attachments = ((_MailItem)mailItem).Attachments;
-                        inspector = ((_MailItem)mailItem).GetInspector;
+                        attachments = mailItem.Attachments;
+                        inspector = mailItem.GetInspector;
                     }
 
                     List<object> metaAttList = new List<object>();
@@ -649,7 +649,7 @@ namespace Lanverio.OutlookAddin
 
         public bool HasAttachOlForm(Inspector inspector)
         {
-            if ((AttachOlForm)CurrentInstance.adxOlFormsCollectionItem1.GetForm(inspector) == null)
+            if (CurrentInstance.adxOlFormsCollectionItem1.GetForm(inspector) == null)
             {
                 return false;
             }

@@ -59,7 +59,7 @@ namespace Lanverio.LibCloud
                 StringBuilder json = new StringBuilder();
                 json.AppendLine("{");
                 json.AppendLine("\"path\":" + JsonConvert.ToString(path) + ",");
-                json.AppendLine("\"shareType\":" + shareType.ToString().ToLower() + ",");
+                json.AppendLine("\"shareType\":" + shareType.ToString() + ",");
 
                 if (logType == 0)
                 {
@@ -70,7 +70,7 @@ namespace Lanverio.LibCloud
                     json.AppendLine("\"logType\":\"remote\",");
                 }
 
-                json.AppendLine("\"permissions\":" + permissions.ToString().ToLower() + ",");
+                json.AppendLine("\"permissions\":" + permissions.ToString() + ",");
 
                 if (pass == null)
                 {
@@ -554,7 +554,7 @@ namespace Lanverio.LibCloud
         /// <exception cref="System.Exception">While response with failed</exception>
         public HBResponse GetShares(string path, int shareType)
         {
-            string requestType = WebRequestMethods.Http.Get.ToString();
+            string requestType = WebRequestMethods.Http.Get;
             // The path is escaped as one query value, so "/a b" becomes "%2Fa%20b".
             string queryString = "?path=" + Uri.EscapeDataString(path);
             HBResponse hbResponse = new HBResponse();
@@ -737,7 +737,7 @@ namespace Lanverio.LibCloud
         /// <returns></returns>
         private HBResponse UpdateShare(HBShare shareItem, ShareProp prop, string value)
         {
-            string requestType = WebRequestMethods.Http.Put.ToString();
+            string requestType = WebRequestMethods.Http.Put;
             UpdatePropRequest updateReq = new UpdatePropRequest();
 
             switch (prop)
@@ -854,7 +854,7 @@ namespace Lanverio.LibCloud
 
         public HBResponse SharesSetting()
         {
-            string requestType = WebRequestMethods.Http.Get.ToString();
+            string requestType = WebRequestMethods.Http.Get;
 
             HBResponse hbResponse = new HBResponse();
             using (var response = syncHTTPRequest(getServerUrl("share_setting"), requestType))

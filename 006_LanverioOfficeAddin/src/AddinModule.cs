@@ -244,7 +244,7 @@ namespace Lanverio.OfficeAddin
                         if (form.ShowDialog() == DialogResult.OK)
                         {
                             var fileName = form.FileName;
-                            int saveFormat = (int)PowerPoint.PpSaveAsFileType.ppSaveAsOpenXMLPresentation;
+                            PowerPoint.PpSaveAsFileType saveFormat = PowerPoint.PpSaveAsFileType.ppSaveAsOpenXMLPresentation;
                             if (presentation.FullName == presentation.Name)
                             {
                                 Version version = new Version(powerPointApp.Version);
@@ -258,7 +258,7 @@ namespace Lanverio.OfficeAddin
                                 else
                                 {
                                     // Office 2003
-                                    saveFormat = (int)PowerPoint.PpSaveAsFileType.ppSaveAsPresentation;
+                                    saveFormat = PowerPoint.PpSaveAsFileType.ppSaveAsPresentation;
 
                                     fileName += ".ppt";
                                 }
@@ -269,7 +269,7 @@ namespace Lanverio.OfficeAddin
                                 // A local binary .ppt keeps its format along with its extension.
                                 if (fileInfo.Extension.Equals(".ppt", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    saveFormat = (int)PowerPoint.PpSaveAsFileType.ppSaveAsPresentation;
+                                    saveFormat = PowerPoint.PpSaveAsFileType.ppSaveAsPresentation;
                                 }
                             }
 
@@ -278,7 +278,7 @@ namespace Lanverio.OfficeAddin
                             string tempPath = Path.Combine(PowerPointDataPath, Path.GetRandomFileName()); ;
                             Directory.CreateDirectory(tempPath);
                             string saveAs = Path.Combine(tempPath, fileName);
-                            presentation.SaveAs(saveAs, (PowerPoint.PpSaveAsFileType)saveFormat, Ofc::MsoTriState.msoTriStateMixed);
+                            presentation.SaveAs(saveAs, saveFormat, Ofc::MsoTriState.msoTriStateMixed);
 
                             string localFilePath = presentation.FullName;
                             string remoteFilePath = string.Format("{0}{1}", form.RemotePath, presentation.Name);

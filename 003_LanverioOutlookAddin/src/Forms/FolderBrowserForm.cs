@@ -145,7 +145,7 @@ namespace Lanverio.OutlookAddin.Forms
 							Drive drive = AddinModule.CurrentInstance.GetDriveInstance();
 							// Case-insensitive match against the server's listing of the siblings.
 							// The node's own name is in it, so re-entering that name is refused.
-							foreach (HBFileInfo fileInfo in (drive as HBWebDAVAPI).List(e.Node.Parent.Name).Data as List<HBFileInfo>)
+							foreach (HBFileInfo fileInfo in drive.List(e.Node.Parent.Name).Data as List<HBFileInfo>)
 							{ //檢查是否有重複名稱
 								if (fileInfo.Name.ToLower() == newName.ToLower())
 								{
@@ -160,9 +160,9 @@ namespace Lanverio.OutlookAddin.Forms
 							// Parent Name is joined without a separator, then the leading '/' is
 							// dropped: "/Docs/" plus "Plans" gives "Docs/Plans".
 							fullPath = fullPath.TrimStart('/');
-							(drive as HBWebDAVAPI).Move(e.Node.Name, fullPath);
+							drive.Move(e.Node.Name, fullPath);
 							//檢查變更
-							HBFileInfo folderInfo = (drive as HBWebDAVAPI).GetFolderInfo(fullPath).Data as HBFileInfo;
+							HBFileInfo folderInfo = drive.GetFolderInfo(fullPath).Data as HBFileInfo;
 							e.Node.Name = folderInfo.FullPath;
 							e.Node.Tag = new NodeTag(folderInfo, false);
 							e.Node.EndEdit(false); //認定編輯成功
@@ -220,7 +220,7 @@ namespace Lanverio.OutlookAddin.Forms
 					//找出新增的folder name
 					String newfolderName = Lanverio.LibCommon.TextResource.NewFolder;
 					Drive drive = AddinModule.CurrentInstance.GetDriveInstance();
-					List<HBFileInfo> folderList = (drive as HBWebDAVAPI).List(parentFullPath).Data as List<HBFileInfo>;
+					List<HBFileInfo> folderList = drive.List(parentFullPath).Data as List<HBFileInfo>;
 					// Takes the first free name, case-insensitively: the NewFolder text, then
 					// "(2)", "(3)" and so on, checked against one listing.
 					int level = 2;
@@ -248,10 +248,10 @@ namespace Lanverio.OutlookAddin.Forms
 					//執行新增folder
 					string fullPath = parentFullPath + newfolderName;
 					fullPath = fullPath.TrimStart('/');
-					(drive as HBWebDAVAPI).CreateDir(fullPath);
+					drive.CreateDir(fullPath);
 
 					//檢查新增情況
-					HBFileInfo newFolderInfo = (drive as HBWebDAVAPI).GetFolderInfo(fullPath).Data as HBFileInfo;
+					HBFileInfo newFolderInfo = drive.GetFolderInfo(fullPath).Data as HBFileInfo;
 					TreeNode tempNode = new TreeNode(newfolderName);
 					tempNode.Name = newFolderInfo.FullPath;
 					tempNode.Tag = new NodeTag(newFolderInfo, false);
