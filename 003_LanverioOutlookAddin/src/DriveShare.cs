@@ -299,8 +299,6 @@ namespace Lanverio.OutlookAddin
                 {
                     sb.Append(data[i].ToString("x2"));
                 }
-                // Result is discarded; the string returned below is what counts.
-                sb.ToString();
             }
             return sb.ToString();
         }

@@ -169,7 +169,6 @@ namespace Lanverio.OutlookAddin
             // Outlook collections are 1-based.
             for (int i = 1; i <= attachmentsCount; i++)
             {
-                attachment = null;
                 attachment = attachments[i];
 
                 try

@@ -106,7 +106,6 @@ namespace Lanverio.LibCloud
                         xml.Load(responseStream);
                         var resultNode = xml.SelectSingleNode("ocs/data/result");
                         var errorTypeNode = xml.SelectSingleNode("ocs/data/errorType");
-                        var shareIdNode = xml.SelectSingleNode("ocs/data/shareid");
 
                         // The older interface reports success as the text "1" inside
                         // ocs/data/result, not as a JSON boolean.

@@ -151,7 +151,7 @@ namespace Lanverio.OfficeAddin
 
                             CheckFileName(fileName);
 
-                            string tempPath = Path.Combine(WordDataPath, Path.GetRandomFileName()); ;
+                            string tempPath = Path.Combine(WordDataPath, Path.GetRandomFileName());
                             Directory.CreateDirectory(tempPath);
                             string saveAs = Path.Combine(tempPath, fileName);
                             // SaveAs moves the document into a fresh random folder under
@@ -210,7 +210,7 @@ namespace Lanverio.OfficeAddin
 
                             CheckFileName(fileName);
 
-                            string tempPath = Path.Combine(ExcelDataPath, Path.GetRandomFileName()); ;
+                            string tempPath = Path.Combine(ExcelDataPath, Path.GetRandomFileName());
                             Directory.CreateDirectory(tempPath);
                             string saveAs = Path.Combine(tempPath, fileName);
                             workbook.SaveAs(saveAs, workbook.FileFormat);
@@ -275,7 +275,7 @@ namespace Lanverio.OfficeAddin
 
                             CheckFileName(fileName);
 
-                            string tempPath = Path.Combine(PowerPointDataPath, Path.GetRandomFileName()); ;
+                            string tempPath = Path.Combine(PowerPointDataPath, Path.GetRandomFileName());
                             Directory.CreateDirectory(tempPath);
                             string saveAs = Path.Combine(tempPath, fileName);
                             presentation.SaveAs(saveAs, saveFormat, Ofc::MsoTriState.msoTriStateMixed);
@@ -340,7 +340,7 @@ namespace Lanverio.OfficeAddin
 
                     if (wordApp != null)
                     {
-                        string tempPath = Path.Combine(WordDataPath, Path.GetRandomFileName()); ;
+                        string tempPath = Path.Combine(WordDataPath, Path.GetRandomFileName());
                         Directory.CreateDirectory(tempPath);
                         // The node text comes from the server listing, so it passes through
                         // CombineInFolder before it is used as a local file name.
@@ -353,7 +353,7 @@ namespace Lanverio.OfficeAddin
 
                     if (excelApp != null)
                     {
-                        string tempPath = Path.Combine(ExcelDataPath, Path.GetRandomFileName()); ;
+                        string tempPath = Path.Combine(ExcelDataPath, Path.GetRandomFileName());
                         Directory.CreateDirectory(tempPath);
                         localFilePath = CombineInFolder(tempPath, node.Text);
                         if (DownloadWithProgress(remoteFilePath, localFilePath) == DialogResult.OK)
@@ -364,7 +364,7 @@ namespace Lanverio.OfficeAddin
 
                     if (powerPointApp != null)
                     {
-                        string tempPath = Path.Combine(PowerPointDataPath, Path.GetRandomFileName()); ;
+                        string tempPath = Path.Combine(PowerPointDataPath, Path.GetRandomFileName());
                         Directory.CreateDirectory(tempPath);
                         localFilePath = CombineInFolder(tempPath, node.Text);
                         if (DownloadWithProgress(remoteFilePath, localFilePath) == DialogResult.OK)

@@ -236,7 +236,7 @@ namespace Lanverio.OutlookAddin.Forms
 							}
 						}
 
-						if (nameOk == true)
+						if (nameOk)
 							break;
 						else
 						{

@@ -731,7 +731,7 @@ namespace Lanverio.OfficeAddin.Forms
           if (checkBox2.Checked)
           {
             // The refreshed share replaces shareItem before the chosen date is written back.
-            HBShare share = (HBShare)resp.Data; ;
+            HBShare share = (HBShare)resp.Data;
             shareItem = share;
             DateTime det = dateTimePicker1.Value;
             DateTimeOffset exp = new DateTimeOffset(det.Year, det.Month, det.Day, 23, 59, 59, DateTimeOffset.Now.Offset);
@@ -1042,9 +1042,9 @@ namespace Lanverio.OfficeAddin.Forms
         {
           // A maximum expiry in the policy means an expiry is mandatory. Once a share exists, its
           // checkbox is ticked and locked.
-          this.requireExpiration = (setting.ExpirationMaxDays != null) ? true : false;
+          this.requireExpiration = setting.ExpirationMaxDays != null;
           this.requirePassword = setting.PasswordRequired;
-          this.requireNumber = setting.maxDownload != null ? true : false;
+          this.requireNumber = setting.maxDownload != null;
           maxDownload = setting.maxDownload;
           if (setting.GlobalSharable && setting.UserSharable)
           {
