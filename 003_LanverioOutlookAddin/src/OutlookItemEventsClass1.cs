@@ -141,8 +141,8 @@ namespace Lanverio.OutlookAddin
                 object BodyFormat = item.GetType().InvokeMember("BodyFormat",
                                System.Reflection.BindingFlags.GetProperty, null,
                                item, null);
-                // 2 is the HTML body format; plain-text and rich-text mails are sent unchanged.
-                if ((int)BodyFormat == 2)
+                // Plain-text and rich-text mails are sent unchanged.
+                if ((OlBodyFormat)BodyFormat == OlBodyFormat.olFormatHTML)
                 {
                     // do nothing
                 }
