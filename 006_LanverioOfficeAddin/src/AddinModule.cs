@@ -1153,39 +1153,39 @@ namespace Lanverio.OfficeAddin
 
             this.adxCommandBarButton1.ImageList = imageList;
             this.adxCommandBarButton1.Image = 2;
-            this.adxCommandBarButton1.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton1.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton2.ImageList = imageList;
             this.adxCommandBarButton2.Image = 3;
-            this.adxCommandBarButton2.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton2.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton3.ImageList = imageList;
             this.adxCommandBarButton3.Image = 4;
-            this.adxCommandBarButton3.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton3.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton4.ImageList = imageList;
             this.adxCommandBarButton4.Image = 1;
-            this.adxCommandBarButton4.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton4.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton5.ImageList = imageList;
             this.adxCommandBarButton5.Image = 0;
-            this.adxCommandBarButton5.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton5.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton6.ImageList = imageList;
             this.adxCommandBarButton6.Image = 1;
-            this.adxCommandBarButton6.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton6.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton7.ImageList = imageList;
             this.adxCommandBarButton7.Image = 0;
-            this.adxCommandBarButton7.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton7.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton8.ImageList = imageList;
             this.adxCommandBarButton8.Image = 1;
-            this.adxCommandBarButton8.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton8.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
 
             this.adxCommandBarButton9.ImageList = imageList;
             this.adxCommandBarButton9.Image = 0;
-            this.adxCommandBarButton9.Style = ADXMsoButtonStyle.MsoButtonIconAndCaption;
+            this.adxCommandBarButton9.Style = ADXMsoButtonStyle.adxMsoButtonIconAndCaption;
         }
 
         public string SharedConfigFileName

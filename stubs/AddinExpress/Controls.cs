@@ -22,8 +22,7 @@ namespace AddinExpress.MSO
 
     public enum ADXMsoButtonStyle
     {
-        adxMsoButtonAutomatic = 0, adxMsoButtonIcon = 1, adxMsoButtonCaption = 2, adxMsoButtonIconAndCaption = 3,
-        MsoButtonIconAndCaption = 3
+        adxMsoButtonAutomatic = 0, adxMsoButtonIcon = 1, adxMsoButtonCaption = 2, adxMsoButtonIconAndCaption = 3
     }
 
     public interface IRibbonControl
